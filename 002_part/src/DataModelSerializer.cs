@@ -12,14 +12,14 @@ private static readonly System.Type[] knownTypes = new System.Type[] { typeof(Da
 /// Returns -1 for a type not listed, which matches no case below.
 /// </summary>
 protected override int GetKeyImpl(System.Type type) {  return System.Array.IndexOf(knownTypes, type); }
-protected internal override void Serialize(int key, object value, ProtoWriter dest) {  switch(key) {
+protected override void Serialize(int key, object value, ProtoWriter dest) {  switch(key) {
 case 0: Write((Data.Block)value, dest); break;
 case 1: Write((Data.Level)value, dest); break;
 case 2: Write((Data.Options)value, dest); break;
 case 3: Write((Data.Package)value, dest); break;
 case 4: Write((Data.Root)value, dest); break;
 } }
-protected internal override object Deserialize(int key, object value, ProtoReader source) {  switch(key) {
+protected override object Deserialize(int key, object value, ProtoReader source) {  switch(key) {
 case 0: return Read((Data.Block)value, source);
 case 1: return Read((Data.Level)value, source);
 case 2: return Read((Data.Options)value, source);
@@ -32,10 +32,10 @@ private static void Write(Data.Block obj, ProtoWriter dest) {
 if ((object)obj.GetType() != typeof(Data.Block)) TypeModel.ThrowUnexpectedSubtype(typeof(Data.Block), obj.GetType());
  // Zero values are not written at all, so a zero and an unset field read back the same way, as the
  // default.
- byte val0 = obj.x; if(val0 != default(byte)) { ProtoWriter.WriteFieldHeader(1, WireType.Varint, dest);  ProtoWriter.WriteByte(val0, dest); }
- byte val1 = obj.y; if(val1 != default(byte)) { ProtoWriter.WriteFieldHeader(2, WireType.Varint, dest);  ProtoWriter.WriteByte(val1, dest); }
- byte val2 = obj.width; if(val2 != default(byte)) { ProtoWriter.WriteFieldHeader(5, WireType.Varint, dest);  ProtoWriter.WriteByte(val2, dest); }
- byte val3 = obj.height; if(val3 != default(byte)) { ProtoWriter.WriteFieldHeader(6, WireType.Varint, dest);  ProtoWriter.WriteByte(val3, dest); }
+ byte val0 = obj.x; if(val0 != default(byte)) { ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);  ProtoWriter.WriteByte(val0, dest); }
+ byte val1 = obj.y; if(val1 != default(byte)) { ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);  ProtoWriter.WriteByte(val1, dest); }
+ byte val2 = obj.width; if(val2 != default(byte)) { ProtoWriter.WriteFieldHeader(5, WireType.Variant, dest);  ProtoWriter.WriteByte(val2, dest); }
+ byte val3 = obj.height; if(val3 != default(byte)) { ProtoWriter.WriteFieldHeader(6, WireType.Variant, dest);  ProtoWriter.WriteByte(val3, dest); }
  // A null array is omitted, but an empty non-null array is still written as a zero-length field.
  byte[] val4 = obj.cells; if(val4 != null) { ProtoWriter.WriteFieldHeader(10, WireType.String, dest);  ProtoWriter.WriteBytes(val4, dest); }
 }
@@ -59,15 +59,15 @@ default:{ if(obj==null){ Data.Block tmp = new Data.Block(); ProtoReader.NoteObje
 if(obj==null){ Data.Block tmp = new Data.Block(); ProtoReader.NoteObject(tmp, source); obj = tmp; }return obj; }
 private static void Write(Data.Level obj, ProtoWriter dest) { 
 if ((object)obj.GetType() != typeof(Data.Level)) TypeModel.ThrowUnexpectedSubtype(typeof(Data.Level), obj.GetType());
- byte val2 = obj.width; if(val2 != default(byte)) { ProtoWriter.WriteFieldHeader(5, WireType.Varint, dest);  ProtoWriter.WriteByte(val2, dest); }
- byte val3 = obj.height; if(val3 != default(byte)) { ProtoWriter.WriteFieldHeader(6, WireType.Varint, dest);  ProtoWriter.WriteByte(val3, dest); }
+ byte val2 = obj.width; if(val2 != default(byte)) { ProtoWriter.WriteFieldHeader(5, WireType.Variant, dest);  ProtoWriter.WriteByte(val2, dest); }
+ byte val3 = obj.height; if(val3 != default(byte)) { ProtoWriter.WriteFieldHeader(6, WireType.Variant, dest);  ProtoWriter.WriteByte(val3, dest); }
  // Each non-null block becomes its own field-10 entry; null entries are dropped, so reading back
  // can yield fewer blocks than were written and indexes after a null shift down.
  byte[][] val4 = obj.blocks; if(val4 != null) { foreach (byte[] arr in val4) {  if(arr != null) { ProtoWriter.WriteFieldHeader(10, WireType.String, dest);  ProtoWriter.WriteBytes(arr, dest); } } }
  // depth and touch are written as plain Int32 varints, so a negative value takes ten bytes on the
  // wire.
- int val20 = obj.depth; if(val20 != default(int)) { ProtoWriter.WriteFieldHeader(20, WireType.Varint, dest);  ProtoWriter.WriteInt32(val20, dest); }
- int val21 = obj.touch; if(val21 != default(int)) { ProtoWriter.WriteFieldHeader(21, WireType.Varint, dest);  ProtoWriter.WriteInt32(val21, dest); }
+ int val20 = obj.depth; if(val20 != default(int)) { ProtoWriter.WriteFieldHeader(20, WireType.Variant, dest);  ProtoWriter.WriteInt32(val20, dest); }
+ int val21 = obj.touch; if(val21 != default(int)) { ProtoWriter.WriteFieldHeader(21, WireType.Variant, dest);  ProtoWriter.WriteInt32(val21, dest); }
  string val100 = obj.key; if(val100 != null) { ProtoWriter.WriteFieldHeader(100, WireType.String, dest);  ProtoWriter.WriteString(val100, dest); }
 }
 private static Data.Level Read(Data.Level obj, ProtoReader source) {
@@ -104,7 +104,7 @@ if ((object)obj.GetType() != typeof(Data.Package)) TypeModel.ThrowUnexpectedSubt
  string val5 = obj.display; if(val5 != null) { ProtoWriter.WriteFieldHeader(5, WireType.String, dest);  ProtoWriter.WriteString(val5, dest); }
  string val6 = obj.description; if(val6 != null) { ProtoWriter.WriteFieldHeader(6, WireType.String, dest);  ProtoWriter.WriteString(val6, dest); }
  byte[] val7 = obj.color; if(val7 != null) { ProtoWriter.WriteFieldHeader(7, WireType.String, dest);  ProtoWriter.WriteBytes(val7, dest); }
- int val10 = obj.count; if(val10 != default(int)) { ProtoWriter.WriteFieldHeader(10, WireType.Varint, dest);  ProtoWriter.WriteInt32(val10, dest); }
+ int val10 = obj.count; if(val10 != default(int)) { ProtoWriter.WriteFieldHeader(10, WireType.Variant, dest);  ProtoWriter.WriteInt32(val10, dest); }
  string val20 = obj.iap; if(val20 != null) { ProtoWriter.WriteFieldHeader(20, WireType.String, dest);  ProtoWriter.WriteString(val20, dest); }
  string val100 = obj.key; if(val100 != null) { ProtoWriter.WriteFieldHeader(100, WireType.String, dest);  ProtoWriter.WriteString(val100, dest); }
 }

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
-using DataModel;
-using DataModel.Link;
-using Common.Audio;
-using Common.Extensions;
+using Data;
+using Data.Link;
 using Common.Diagnostics;
 
 

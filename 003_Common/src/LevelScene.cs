@@ -1,8 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
-using DataModel;
-using DataModel.Link;
-using Common.Extensions;
+using Data;
+using Data.Link;
 
 
 /// <summary>

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
-using DataModel;
-using DataModel.Link;
+using Data;
+using Data.Link;
 using Common.Diagnostics;
 
 

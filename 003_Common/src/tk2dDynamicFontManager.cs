@@ -1,6 +1,4 @@
-using DataModel;
-using DataModel.Utility;
-using Global;
+using Data;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,0 +1,175 @@
+// Stand-in for UnityEngine's Application, RuntimePlatform, AsyncOperation and PlayerPrefs.
+// dataPath: env UNITY_DATA_PATH, else the nearest "Assets" folder above the current directory or the program.
+// persistentDataPath: env UNITY_PERSISTENT_DATA_PATH, else ~/.local/share/<repo folder>/Game.
+// PlayerPrefs live in memory, read lazily from <persistentDataPath>/PlayerPrefs.json and written there by Save;
+// they are read again whenever persistentDataPath changes.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13
+    }
+
+    public static class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+        public static event LogCallback logMessageReceived;
+        static string s_foundDataPath;
+
+        internal static void RaiseLog(string condition, string stackTrace, LogType type)
+        {
+            var handler = logMessageReceived;
+            if (handler != null)
+                handler(condition, stackTrace, type);
+        }
+
+        public static string dataPath
+        {
+            get
+            {
+                string env = Environment.GetEnvironmentVariable("UNITY_DATA_PATH");
+                if (!string.IsNullOrEmpty(env))
+                    return env;
+                if (s_foundDataPath == null)
+                    s_foundDataPath = FindAssets(Directory.GetCurrentDirectory()) ?? FindAssets(AppContext.BaseDirectory)
+                        ?? Path.Combine(Directory.GetCurrentDirectory(), "Assets");
+                return s_foundDataPath;
+            }
+        }
+
+        static string FindAssets(string dir)
+        {
+            for (var d = new DirectoryInfo(dir); d != null; d = d.Parent)
+            {
+                string path = Path.Combine(d.FullName, "Assets");
+                if (Directory.Exists(path))
+                    return path;
+            }
+            return null;
+        }
+
+        public static string persistentDataPath
+        {
+            get
+            {
+                string path = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
+                if (string.IsNullOrEmpty(path))
+                {
+                    string repo = Path.GetFileName(Path.GetDirectoryName(dataPath.TrimEnd('/', '\\')));
+                    path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", repo, "Game");
+                }
+                Directory.CreateDirectory(path);
+                return path;
+            }
+        }
+
+        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        public static bool isEditor { get { return false; } }
+        public static bool isPlaying { get { return true; } }
+        public static string loadedLevelName { get; private set; }
+
+        public static void OpenURL(string url)
+        {
+            Console.WriteLine("OpenURL: " + url);
+        }
+
+        public static void Quit()
+        {
+            Host.quitRequested = true;
+        }
+
+        // There are no scene files: a level "loads" at once and leaves the objects as they are.
+        public static void LoadLevel(string name)
+        {
+            loadedLevelName = name;
+        }
+
+        public static AsyncOperation LoadLevelAsync(string name)
+        {
+            loadedLevelName = name;
+            return new AsyncOperation();
+        }
+    }
+
+    // A load that has finished: held at 0.9 while activation is held back, as Unity reports it.
+    public class AsyncOperation : YieldInstruction
+    {
+        public bool allowSceneActivation = true;
+        public int priority;
+        public bool isDone { get { return allowSceneActivation; } }
+        public float progress { get { return allowSceneActivation ? 1f : 0.9f; } }
+    }
+
+    public static class PlayerPrefs
+    {
+        class Store
+        {
+            public Dictionary<string, string> strings = new Dictionary<string, string>();
+            public Dictionary<string, int> ints = new Dictionary<string, int>();
+            public Dictionary<string, float> floats = new Dictionary<string, float>();
+        }
+
+        static Store s_store;
+        static string s_file;
+
+        static Store Prefs
+        {
+            get
+            {
+                string file = Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+                if (s_store == null || file != s_file)
+                {
+                    s_file = file;
+                    s_store = File.Exists(file) ? JsonConvert.DeserializeObject<Store>(File.ReadAllText(file)) ?? new Store() : new Store();
+                }
+                return s_store;
+            }
+        }
+
+        static void Remove(string key)
+        {
+            Prefs.strings.Remove(key);
+            Prefs.ints.Remove(key);
+            Prefs.floats.Remove(key);
+        }
+
+        public static void SetString(string key, string value) { Remove(key); Prefs.strings[key] = value; }
+        public static void SetInt(string key, int value) { Remove(key); Prefs.ints[key] = value; }
+        public static void SetFloat(string key, float value) { Remove(key); Prefs.floats[key] = value; }
+        public static string GetString(string key) { return GetString(key, ""); }
+        public static int GetInt(string key) { return GetInt(key, 0); }
+        public static float GetFloat(string key) { return GetFloat(key, 0f); }
+        public static bool HasKey(string key) { return Prefs.strings.ContainsKey(key) || Prefs.ints.ContainsKey(key) || Prefs.floats.ContainsKey(key); }
+        public static void DeleteKey(string key) { Remove(key); }
+        public static void DeleteAll() { s_store = new Store(); s_file = Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); }
+
+        public static string GetString(string key, string defaultValue)
+        {
+            string value;
+            return Prefs.strings.TryGetValue(key, out value) ? value : defaultValue;
+        }
+
+        public static int GetInt(string key, int defaultValue)
+        {
+            int value;
+            return Prefs.ints.TryGetValue(key, out value) ? value : defaultValue;
+        }
+
+        public static float GetFloat(string key, float defaultValue)
+        {
+            float value;
+            return Prefs.floats.TryGetValue(key, out value) ? value : defaultValue;
+        }
+
+        public static void Save()
+        {
+            Store store = Prefs;
+            File.WriteAllText(s_file, JsonConvert.SerializeObject(store));
+        }
+    }
+}
