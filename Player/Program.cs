@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 
@@ -20,8 +21,11 @@ static class Program
 			return;
 		}
 
-		new GameObject("Scene").AddComponent<Scene>();
+		// Director first: its Escape check (the quit alert on the title) runs before Scene's (back).
 		new GameObject("Director").AddComponent<Director>();
+		new GameObject("Scene").AddComponent<Scene>();
+		// The first frame opens the title screen, the second starts it.
+		Host.RunFrame();
 		Host.RunFrame();
 		Print();
 
@@ -33,7 +37,7 @@ static class Program
 				continue;
 			Console.WriteLine("> " + line.Trim());
 			if (cmd[0] == "quit")
-				return;
+				break;
 			else if (cmd[0] == "click" && cmd.Length == 2)
 				Click(cmd[1].Trim());
 			else if (cmd[0] == "back")
@@ -45,12 +49,11 @@ static class Program
 			Host.RunFrame();
 			Print();
 		}
+		// As Unity's player does on quitting.
+		PlayerPrefs.Save();
 	}
 
-	/// <summary>
-	/// The shown panels, from the active scene's root down: the first path segment names the panel,
-	/// and "name[k]" takes the k-th child of that name (counted from 0).
-	/// </summary>
+	// The active scene, its popups and its overlays.
 	static List<ScenePanel> Shown()
 	{
 		var panels = new List<ScenePanel>();
@@ -63,6 +66,7 @@ static class Program
 		return panels;
 	}
 
+	// The path's first segment names a shown panel; "name[k]" takes the k-th child of that name.
 	static void Click(string path)
 	{
 		string[] names = path.Split('/');
@@ -97,14 +101,12 @@ static class Program
 
 	static void Print()
 	{
-		string popups = "", overlays = "";
-		for (ScenePanel p = Scene.activePopup; null != p; p = p.parent)
-			popups += (popups == "" ? "" : ", ") + p.name;
-		for (ScenePanel p = Scene.activeOverlay; null != p; p = p.parent)
-			overlays += (overlays == "" ? "" : ", ") + p.name;
-		Console.WriteLine("scene: {0} | popups: {1} | overlays: {2}", null == Scene.activeScene ? "-" : Scene.activeScene.name,
-			popups == "" ? "-" : popups, overlays == "" ? "-" : overlays);
-		foreach (ScenePanel panel in Shown())
+		List<ScenePanel> shown = Shown();
+		Func<ScenePanel.ePanelType, string> names = type =>
+			string.Join(", ", shown.Where(p => p.panelType == type).Select(p => p.name).DefaultIfEmpty("-"));
+		Console.WriteLine("scene: {0} | popups: {1} | overlays: {2}", names(ScenePanel.ePanelType.Scene),
+			names(ScenePanel.ePanelType.Popup), names(ScenePanel.ePanelType.Overlay));
+		foreach (ScenePanel panel in shown)
 			PrintTree(panel.transform, panel.name);
 	}
 
@@ -127,10 +129,10 @@ static class Program
 			string line = "  " + path + (click ? " [click]" : "");
 			if (null != text)
 			{
-				Color c = text.color;
+				Color32 c = text.color;
 				line += " \"" + (text.text ?? "").Replace("\n", "\\n") + "\"";
-				if (c != Color.white)
-					line += string.Format(" #{0:X2}{1:X2}{2:X2}{3:X2}", (int)Math.Round(c.r * 255), (int)Math.Round(c.g * 255), (int)Math.Round(c.b * 255), (int)Math.Round(c.a * 255));
+				if (text.color != Color.white)
+					line += string.Format(" #{0:X2}{1:X2}{2:X2}{3:X2}", c.r, c.g, c.b, c.a);
 			}
 			Console.WriteLine(line);
 		}

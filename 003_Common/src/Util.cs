@@ -9,7 +9,7 @@ public static class Util
 	/// </summary>
 	public static Tweener DOColor(tk2dTextMesh textMesh, Color color, float duration)
 	{
-		return DOTween.To(() => textMesh.color, value => textMesh.color = value, color, duration);
+		return DOTween.To(() => textMesh.color, value => textMesh.color = value, color, duration).SetTarget(textMesh);
 	}
 
 	/// <summary>
@@ -17,7 +17,7 @@ public static class Util
 	/// </summary>
 	public static Tweener DOColor(tk2dBaseSprite sprite, Color color, float duration)
 	{
-		return DOTween.To(() => sprite.color, value => sprite.color = value, color, duration);
+		return DOTween.To(() => sprite.color, value => sprite.color = value, color, duration).SetTarget(sprite);
 	}
 
 	/// <summary>

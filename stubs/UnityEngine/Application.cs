@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Application, RuntimePlatform, AsyncOperation and PlayerPrefs.
+// Stand-in for UnityEngine's Application, AsyncOperation and PlayerPrefs.
 // dataPath: env UNITY_DATA_PATH, else the nearest "Assets" folder above the current directory or the program.
 // persistentDataPath: env UNITY_PERSISTENT_DATA_PATH, else ~/.local/share/<repo folder>/Game.
 // PlayerPrefs live in memory, read lazily from <persistentDataPath>/PlayerPrefs.json and written there by Save;
@@ -10,11 +10,6 @@ using Newtonsoft.Json;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13
-    }
-
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
@@ -68,9 +63,6 @@ namespace UnityEngine
             }
         }
 
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
         public static string loadedLevelName { get; private set; }
 
         public static void OpenURL(string url)
@@ -100,9 +92,8 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool allowSceneActivation = true;
-        public int priority;
-        public bool isDone { get { return allowSceneActivation; } }
-        public float progress { get { return allowSceneActivation ? 1f : 0.9f; } }
+        public bool isDone => allowSceneActivation;
+        public float progress => allowSceneActivation ? 1f : 0.9f;
     }
 
     public static class PlayerPrefs
@@ -141,10 +132,10 @@ namespace UnityEngine
         public static void SetString(string key, string value) { Remove(key); Prefs.strings[key] = value; }
         public static void SetInt(string key, int value) { Remove(key); Prefs.ints[key] = value; }
         public static void SetFloat(string key, float value) { Remove(key); Prefs.floats[key] = value; }
-        public static string GetString(string key) { return GetString(key, ""); }
-        public static int GetInt(string key) { return GetInt(key, 0); }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static bool HasKey(string key) { return Prefs.strings.ContainsKey(key) || Prefs.ints.ContainsKey(key) || Prefs.floats.ContainsKey(key); }
+        public static string GetString(string key) => GetString(key, "");
+        public static int GetInt(string key) => GetInt(key, 0);
+        public static float GetFloat(string key) => GetFloat(key, 0f);
+        public static bool HasKey(string key) => Prefs.strings.ContainsKey(key) || Prefs.ints.ContainsKey(key) || Prefs.floats.ContainsKey(key);
         public static void DeleteKey(string key) { Remove(key); }
         public static void DeleteAll() { s_store = new Store(); s_file = Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); }
 

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine's script attributes: serialization and inspector markers, RequireComponent and the like.
+// Stand-in for UnityEngine's script attributes: SerializeField, HideInInspector, RequireComponent (honoured by
+// AddComponent), ExecuteInEditMode, and the inspector's Tooltip.
 using System;
 
 namespace UnityEngine
@@ -13,7 +14,7 @@ namespace UnityEngine
     {
     }
 
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public sealed class RequireComponent : Attribute
     {
         public Type m_Type0, m_Type1, m_Type2;
@@ -32,18 +33,6 @@ namespace UnityEngine
     {
     }
 
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class DisallowMultipleComponent : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class AddComponentMenu : Attribute
-    {
-        public AddComponentMenu(string menuName) { }
-        public AddComponentMenu(string menuName, int order) { }
-    }
-
     public abstract class PropertyAttribute : Attribute
     {
     }
@@ -54,50 +43,5 @@ namespace UnityEngine
         public readonly string tooltip;
 
         public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class RangeAttribute : PropertyAttribute
-    {
-        public readonly float min, max;
-
-        public RangeAttribute(float min, float max)
-        {
-            this.min = min;
-            this.max = max;
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class HeaderAttribute : PropertyAttribute
-    {
-        public readonly string header;
-
-        public HeaderAttribute(string header) { this.header = header; }
-    }
-
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class SpaceAttribute : PropertyAttribute
-    {
-        public readonly float height;
-
-        public SpaceAttribute() { height = 8f; }
-        public SpaceAttribute(float height) { this.height = height; }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class MultilineAttribute : PropertyAttribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TextAreaAttribute : PropertyAttribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
-    public sealed class ContextMenu : Attribute
-    {
-        public ContextMenu(string itemName) { }
     }
 }

@@ -40,7 +40,7 @@ namespace UnityEngine
                     && !typeof(IDictionary).IsAssignableFrom(type));
         }
 
-        internal static Object Instantiate(Object original, Transform parent)
+        internal static Object Instantiate(Object original)
         {
             if (original == null)
                 throw new ArgumentException("The Object you want to instantiate is null.");
@@ -66,8 +66,6 @@ namespace UnityEngine
                 Prefab.s_building--;
             }
             root.m_name = go.name + "(Clone)";
-            if (parent != null)
-                root.transform.SetParent(parent, false);
             Prefab.GoLive(root);
             return (Object)map[original];
         }

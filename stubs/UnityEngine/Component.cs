@@ -15,43 +15,37 @@ namespace UnityEngine
             m_gameObject = GameObject.s_adding;
         }
 
-        public GameObject gameObject { get { return m_gameObject; } }
-        public Transform transform { get { return m_gameObject.transform; } }
-        public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
-        internal override string GetName() { return m_gameObject.name; }
-        internal override void SetName(string value) { m_gameObject.name = value; }
-        public bool CompareTag(string tag) { return m_gameObject.tag == tag; }
+        public GameObject gameObject => m_gameObject;
+        public Transform transform => m_gameObject.transform;
+        public string tag { get => m_gameObject.tag; set => m_gameObject.tag = value; }
+        internal override string GetName() => m_gameObject.name;
+        internal override void SetName(string value) => m_gameObject.name = value;
+        public bool CompareTag(string tag) => m_gameObject.tag == tag;
 
-        public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
-        public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
-        public Component GetComponent(string type) { return m_gameObject.GetComponent(type); }
-        public Component[] GetComponents(Type type) { return m_gameObject.GetComponents(type); }
-        public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
-        public void GetComponents<T>(List<T> results) { m_gameObject.GetComponents(results); }
-        public Component GetComponentInChildren(Type t) { return m_gameObject.GetComponentInChildren(t); }
-        public Component GetComponentInChildren(Type t, bool includeInactive) { return m_gameObject.GetComponentInChildren(t, includeInactive); }
-        public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
-        public Component[] GetComponentsInChildren(Type t) { return m_gameObject.GetComponentsInChildren(t); }
-        public Component[] GetComponentsInChildren(Type t, bool includeInactive) { return m_gameObject.GetComponentsInChildren(t, includeInactive); }
-        public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { m_gameObject.GetComponentsInChildren(includeInactive, result); }
-        public Component GetComponentInParent(Type t) { return m_gameObject.GetComponentInParent(t); }
-        public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
-        public Component[] GetComponentsInParent(Type t, bool includeInactive = false) { return m_gameObject.GetComponentsInParent(t, includeInactive); }
-        public T[] GetComponentsInParent<T>() { return m_gameObject.GetComponentsInParent<T>(); }
-        public T[] GetComponentsInParent<T>(bool includeInactive) { return m_gameObject.GetComponentsInParent<T>(includeInactive); }
+        public Component GetComponent(Type type) => m_gameObject.GetComponent(type);
+        public T GetComponent<T>() => m_gameObject.GetComponent<T>();
+        public Component[] GetComponents(Type type) => m_gameObject.GetComponents(type);
+        public T[] GetComponents<T>() => m_gameObject.GetComponents<T>();
+        public Component GetComponentInChildren(Type t, bool includeInactive = false) => m_gameObject.GetComponentInChildren(t, includeInactive);
+        public T GetComponentInChildren<T>(bool includeInactive = false) => m_gameObject.GetComponentInChildren<T>(includeInactive);
+        public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => m_gameObject.GetComponentsInChildren(t, includeInactive);
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_gameObject.GetComponentsInChildren<T>(includeInactive);
+        public Component GetComponentInParent(Type t) => m_gameObject.GetComponentInParent(t);
+        public T GetComponentInParent<T>() => m_gameObject.GetComponentInParent<T>();
+        public Component[] GetComponentsInParent(Type t, bool includeInactive = false) => m_gameObject.GetComponentsInParent(t, includeInactive);
+        public T[] GetComponentsInParent<T>(bool includeInactive = false) => m_gameObject.GetComponentsInParent<T>(includeInactive);
 
-        public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, SendMessageOptions options) { m_gameObject.SendMessage(methodName, options); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.SendMessage(methodName, value, options); }
-        public void BroadcastMessage(string methodName) { m_gameObject.BroadcastMessage(methodName); }
-        public void BroadcastMessage(string methodName, object parameter) { m_gameObject.BroadcastMessage(methodName, parameter); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { m_gameObject.BroadcastMessage(methodName, options); }
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { m_gameObject.BroadcastMessage(methodName, parameter, options); }
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_gameObject.SendMessageUpwards(methodName, value, options); }
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            m_gameObject.SendMessage(methodName, value, options);
+        }
+
+        public void SendMessage(string methodName, SendMessageOptions options) => m_gameObject.SendMessage(methodName, options);
+
+        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            m_gameObject.BroadcastMessage(methodName, parameter, options);
+        }
     }
 
     public class Behaviour : Component
@@ -61,7 +55,7 @@ namespace UnityEngine
 
         public bool enabled
         {
-            get { return m_Enabled; }
+            get => m_Enabled;
             set
             {
                 if (m_Enabled == value)
@@ -72,22 +66,18 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled { get { return m_Enabled && gameObject.activeInHierarchy; } }
+        public bool isActiveAndEnabled => m_Enabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout = true;
+        public static void print(object message) => Debug.Log(message);
 
-        public static void print(object message) { Debug.Log(message); }
+        public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine, null);
 
-        public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine, null); }
-
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-        public Coroutine StartCoroutine(string methodName, object value)
+        public Coroutine StartCoroutine(string methodName, object value = null)
         {
-            var method = Host.FindMethod(GetType(), methodName);
+            var method = Host.FindMethod(GetType(), methodName, value);
             if (method == null)
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
@@ -97,22 +87,19 @@ namespace UnityEngine
             return Host.StartCoroutine(this, routine, methodName);
         }
 
-        public void StopCoroutine(string methodName) { Host.StopCoroutines(this, c => c.m_method == methodName); }
-        public void StopCoroutine(IEnumerator routine) { Host.StopCoroutines(this, c => c.m_stack.Count > 0 && c.m_stack.ToArray()[c.m_stack.Count - 1] == routine); }
-        public void StopCoroutine(Coroutine routine) { Host.StopCoroutines(this, c => c == routine); }
-        public void StopAllCoroutines() { Host.StopCoroutines(this, c => true); }
-
-        public void Invoke(string methodName, float time) { Host.invokes.Add(new Host.Invocation { target = this, method = methodName, time = Time.time + time, repeat = -1f }); }
+        public void StopCoroutine(string methodName) => Host.StopCoroutines(this, c => c.m_method == methodName);
+        public void StopCoroutine(Coroutine routine) => Host.StopCoroutines(this, c => c == routine);
+        public void StopAllCoroutines() => Host.StopCoroutines(this, c => true);
+        public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, -1f);
 
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             Host.invokes.Add(new Host.Invocation { target = this, method = methodName, time = Time.time + time, repeat = repeatRate });
         }
 
-        public void CancelInvoke() { Host.invokes.RemoveAll(i => i.target == (object)this); }
-        public void CancelInvoke(string methodName) { Host.invokes.RemoveAll(i => i.target == (object)this && i.method == methodName); }
-        public bool IsInvoking() { return Host.invokes.Exists(i => i.target == (object)this); }
-        public bool IsInvoking(string methodName) { return Host.invokes.Exists(i => i.target == (object)this && i.method == methodName); }
+        public void CancelInvoke() => Host.invokes.RemoveAll(i => i.target == (object)this);
+        public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(i => i.target == (object)this && i.method == methodName);
+        public bool IsInvoking(string methodName) => Host.invokes.Exists(i => i.target == (object)this && i.method == methodName);
     }
 
     public class YieldInstruction
@@ -130,7 +117,7 @@ namespace UnityEngine
     {
     }
 
-    // A running coroutine: a stack of enumerators (nested IEnumerators run inside their caller) and what it waits for.
+    // A running coroutine: a stack of enumerators (a yielded IEnumerator runs inside its caller) and what it waits for.
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_owner;

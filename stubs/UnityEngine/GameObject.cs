@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's GameObject and SendMessageOptions: components (AddComponent honours [RequireComponent]),
-// GetComponent(s) in self/children/parents, SetActive with Awake/OnEnable/OnDisable, tag, layer, Find, SendMessage.
+// GetComponent(s) in self/children/parents, SetActive with Awake/OnEnable/OnDisable, tag, layer, FindGameObjectsWithTag,
+// SendMessage and BroadcastMessage.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,19 +33,13 @@ namespace UnityEngine
                 AddComponent(type);
         }
 
-        public Transform transform { get { return m_transform; } }
-        public GameObject gameObject { get { return this; } }
+        public Transform transform => m_transform;
+        public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool isStatic { get; set; }
-        public bool activeSelf { get { return m_activeSelf; } }
-
-        public bool activeInHierarchy
-        {
-            get { return m_activeSelf && (m_transform.m_parent == null || m_transform.m_parent.gameObject.activeInHierarchy); }
-        }
-
-        public bool CompareTag(string tag) { return this.tag == tag; }
+        public bool activeSelf => m_activeSelf;
+        public bool activeInHierarchy => m_activeSelf && (m_transform.m_parent == null || m_transform.m_parent.gameObject.activeInHierarchy);
+        public bool CompareTag(string tag) => this.tag == tag;
 
         public void SetActive(bool value)
         {
@@ -56,7 +51,7 @@ namespace UnityEngine
                 Host.ActivityChanged(this, !was);
         }
 
-        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
         public Component AddComponent(Type componentType)
         {
@@ -82,18 +77,6 @@ namespace UnityEngine
             return c;
         }
 
-        public Component GetComponent(Type type) { return m_components.FirstOrDefault(c => type.IsInstanceOfType(c)); }
-        public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-        public Component GetComponent(string type) { return m_components.FirstOrDefault(c => c.GetType().Name == type); }
-        public Component[] GetComponents(Type type) { return m_components.Where(c => type.IsInstanceOfType(c)).ToArray(); }
-        public T[] GetComponents<T>() { return m_components.OfType<T>().ToArray(); }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
-            results.AddRange(m_components.OfType<T>());
-        }
-
         // This object and its descendants, depth first; inactive ones only when asked.
         internal IEnumerable<GameObject> Tree(bool includeInactive)
         {
@@ -112,98 +95,45 @@ namespace UnityEngine
                     yield return t.gameObject;
         }
 
-        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-        public Component GetComponentInChildren(Type type, bool includeInactive) { return GetComponentsInChildren(type, includeInactive).FirstOrDefault(); }
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
-        public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
+        static Component[] Of(IEnumerable<GameObject> objects, Type type) => objects.SelectMany(go => go.m_components).Where(type.IsInstanceOfType).ToArray();
 
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-        {
-            return Tree(includeInactive).SelectMany(go => go.m_components).Where(c => type.IsInstanceOfType(c)).ToArray();
-        }
+        public Component GetComponent(Type type) => m_components.FirstOrDefault(type.IsInstanceOfType);
+        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+        public Component[] GetComponents(Type type) => Of(new[] { this }, type);
+        public T[] GetComponents<T>() => m_components.OfType<T>().ToArray();
+        public Component GetComponentInChildren(Type type, bool includeInactive = false) => GetComponentsInChildren(type, includeInactive).FirstOrDefault();
+        public T GetComponentInChildren<T>(bool includeInactive = false) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => Of(Tree(includeInactive), type);
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
+        public Component GetComponentInParent(Type type) => GetComponentsInParent(type).FirstOrDefault();
+        public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
+        public Component[] GetComponentsInParent(Type type, bool includeInactive = false) => Of(Ancestry(includeInactive), type);
+        public T[] GetComponentsInParent<T>(bool includeInactive = false) => GetComponentsInParent(typeof(T), includeInactive).Cast<T>().ToArray();
 
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
-
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponentsInChildren<T>(includeInactive));
-        }
-
-        public Component GetComponentInParent(Type type) { return GetComponentsInParent(type, false).FirstOrDefault(); }
-        public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
-        public Component[] GetComponentsInParent(Type type) { return GetComponentsInParent(type, false); }
-
-        public Component[] GetComponentsInParent(Type type, bool includeInactive)
-        {
-            return Ancestry(includeInactive).SelectMany(go => go.m_components).Where(c => type.IsInstanceOfType(c)).ToArray();
-        }
-
-        public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-        public T[] GetComponentsInParent<T>(bool includeInactive) { return GetComponentsInParent(typeof(T), includeInactive).Cast<T>().ToArray(); }
-
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             Deliver(new[] { this }, methodName, value, options);
         }
 
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
+        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             Deliver(Tree(false).ToArray(), methodName, parameter, options);
         }
 
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            Deliver(Ancestry(false).ToArray(), methodName, value, options);
-        }
-
-        void Deliver(GameObject[] targets, string methodName, object value, SendMessageOptions options)
+        // Every MonoBehaviour of the active targets, disabled ones too, as in Unity.
+        static void Deliver(GameObject[] targets, string methodName, object value, SendMessageOptions options)
         {
             bool received = false;
-            foreach (GameObject go in targets)
+            foreach (GameObject go in targets.Where(g => g.activeInHierarchy))
                 foreach (MonoBehaviour b in go.m_components.OfType<MonoBehaviour>().ToArray())
-                    received |= Host.Call(b, methodName, value, true);
+                    received |= Host.Call(b, methodName, value);
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
-        public static GameObject Find(string name)
-        {
-            foreach (GameObject go in Host.objects.ToArray())
-            {
-                if (go.m_destroyed || !go.activeInHierarchy)
-                    continue;
-                if (name.Contains("/"))
-                {
-                    if (go.transform.parent == null && name.TrimStart('/').StartsWith(go.name + "/"))
-                    {
-                        Transform t = go.transform.Find(name.TrimStart('/').Substring(go.name.Length + 1));
-                        if (t != null && t.gameObject.activeInHierarchy)
-                            return t.gameObject;
-                    }
-                }
-                else if (go.name == name)
-                    return go;
-            }
-            return null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Host.objects.Where(go => !go.m_destroyed && go.activeInHierarchy && go.tag == tag).ToArray();
-        }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
+        public static GameObject Find(string name) => Host.objects.FirstOrDefault(go => !go.m_destroyed && go.activeInHierarchy && go.name == name);
+        public static GameObject[] FindGameObjectsWithTag(string tag) => Host.objects.Where(go => !go.m_destroyed && go.activeInHierarchy && go.tag == tag).ToArray();
     }
 }

@@ -12,41 +12,27 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Menu = 319,
-        Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
+        None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Menu = 319
     }
 
     public static class Time
     {
         internal static double s_time, s_realtime;
-        internal static float s_deltaTime;
-        public static float timeScale = 1f;
-        public static float time { get { return (float)s_time; } }
-        public static float deltaTime { get { return s_deltaTime; } }
-        public static float unscaledTime { get { return (float)s_realtime; } }
-        public static float unscaledDeltaTime { get { return Host.FrameTime; } }
-        public static float realtimeSinceStartup { get { return (float)s_realtime; } }
-        public static float smoothDeltaTime { get { return s_deltaTime; } }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float timeScale { get; set; } = 1f;
+        public static float time => (float)s_time;
+        public static float deltaTime { get; internal set; }
+        public static float unscaledDeltaTime => Host.FrameTime;
+        public static float realtimeSinceStartup => (float)s_realtime;
         public static int frameCount { get; internal set; }
     }
 
+    // Keys come from Host.PressKey; there is no pointer or touch.
     public static class Input
     {
         internal static HashSet<KeyCode> s_pressed = new HashSet<KeyCode>(), s_down = new HashSet<KeyCode>();
         public static bool multiTouchEnabled { get; set; } = true;
-        public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return s_down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return false; }
-        public static bool anyKeyDown { get { return s_down.Count > 0; } }
-        public static int touchCount { get { return 0; } }
-        public static Vector3 mousePosition { get; set; }
-        public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
+        public static bool GetKeyDown(KeyCode key) => s_down.Contains(key);
+        public static int touchCount => 0;
     }
 
     public static class Host
@@ -66,12 +52,12 @@ namespace UnityEngine
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
         static readonly List<KeyValuePair<Object, float>> s_destroys = new List<KeyValuePair<Object, float>>();
-        static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> s_methods = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
+        static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo[]> s_methods = new Dictionary<KeyValuePair<Type, string>, MethodInfo[]>();
 
         public static void RunFrame()
         {
-            Time.s_deltaTime = FrameTime * Time.timeScale;
-            Time.s_time += Time.s_deltaTime;
+            Time.deltaTime = FrameTime * Time.timeScale;
+            Time.s_time += Time.deltaTime;
             Time.s_realtime += FrameTime;
             Time.frameCount++;
             Input.s_down = Input.s_pressed;
@@ -82,34 +68,34 @@ namespace UnityEngine
                 if (!b.m_started && Runs(b))
                 {
                     b.m_started = true;
-                    Call(b, "Start", null, false);
+                    Call(b, "Start", null);
                 }
             foreach (Behaviour b in behaviours)
                 if (b.m_started && Runs(b))
-                    Call(b, "Update", null, false);
+                    Call(b, "Update", null);
             foreach (Invocation i in invokes.ToArray())
-                if (i.time <= Time.time && invokes.Contains(i))
+                if (i.time <= Time.time + 1e-5f && invokes.Contains(i))
                 {
                     if (i.repeat > 0f)
                         i.time += i.repeat;
                     else
                         invokes.Remove(i);
                     if (i.target)
-                        Call(i.target, i.method, null, false);
+                        Call(i.target, i.method, null);
                 }
             foreach (Coroutine c in s_coroutines.ToArray())
-                if (!c.m_endOfFrame && c.m_frame < Time.frameCount && c.m_until <= Time.time && !Waiting(c))
+                if (!c.m_endOfFrame && c.m_frame < Time.frameCount && c.m_until <= Time.time + 1e-5f && !Waiting(c))
                     Step(c);
             foreach (Behaviour b in LiveBehaviours())
                 if (b.m_started && Runs(b))
-                    Call(b, "LateUpdate", null, false);
+                    Call(b, "LateUpdate", null);
             if (onFrame != null)
                 onFrame();
             foreach (Coroutine c in s_coroutines.ToArray())
                 if (c.m_endOfFrame && c.m_frame <= Time.frameCount)
                     Step(c);
             foreach (var pair in s_destroys.ToArray())
-                if (pair.Value <= Time.time)
+                if (pair.Value <= Time.time + 1e-5f)
                 {
                     s_destroys.Remove(pair);
                     DestroyNow(pair.Key);
@@ -140,7 +126,7 @@ namespace UnityEngine
             s_coroutines.Clear();
             s_destroys.Clear();
             Time.s_time = Time.s_realtime = 0;
-            Time.s_deltaTime = 0f;
+            Time.deltaTime = 0f;
             Time.timeScale = 1f;
             Time.frameCount = 0;
             Input.s_pressed.Clear();
@@ -164,24 +150,27 @@ namespace UnityEngine
             return !b.m_destroyed && b.m_awoken && b.enabled && b.gameObject.activeInHierarchy;
         }
 
-        internal static MethodInfo FindMethod(Type type, string name)
+        // The method a message names, private and inherited ones included; with an argument, one taking it is preferred.
+        internal static MethodInfo FindMethod(Type type, string name, object arg = null)
         {
             var key = new KeyValuePair<Type, string>(type, name);
-            MethodInfo found;
+            MethodInfo[] found;
             if (!s_methods.TryGetValue(key, out found))
             {
-                for (Type t = type; t != null && found == null; t = t.BaseType)
+                found = new MethodInfo[0];
+                for (Type t = type; t != null && found.Length == 0; t = t.BaseType)
                     found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        .FirstOrDefault(m => m.Name == name && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition);
+                        .Where(m => m.Name == name && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition).ToArray();
                 s_methods[key] = found;
             }
-            return found;
+            return found.FirstOrDefault(m => m.GetParameters().Length == (arg == null ? 0 : 1)
+                    && (arg == null || m.GetParameters()[0].ParameterType.IsInstanceOfType(arg))) ?? found.FirstOrDefault();
         }
 
         // Calls a message on a behaviour if it has the method; a method returning IEnumerator runs as a coroutine.
-        internal static bool Call(Behaviour b, string name, object arg, bool hasArg)
+        internal static bool Call(Behaviour b, string name, object arg)
         {
-            MethodInfo method = FindMethod(b.GetType(), name);
+            MethodInfo method = FindMethod(b.GetType(), name, arg);
             if (method == null)
                 return false;
             try
@@ -194,6 +183,10 @@ namespace UnityEngine
             {
                 Debug.LogException(e.InnerException);
             }
+            catch (ArgumentException e)
+            {
+                Debug.LogError("Failed to call function " + name + " of class " + b.GetType().Name + ": " + e.Message);
+            }
             return true;
         }
 
@@ -205,12 +198,12 @@ namespace UnityEngine
             if (!b.m_awoken)
             {
                 b.m_awoken = true;
-                Call(b, "Awake", null, false);
+                Call(b, "Awake", null);
             }
             if (b.enabled && !b.m_enableSent && !b.m_destroyed && b.gameObject.activeInHierarchy)
             {
                 b.m_enableSent = true;
-                Call(b, "OnEnable", null, false);
+                Call(b, "OnEnable", null);
             }
         }
 
@@ -219,7 +212,7 @@ namespace UnityEngine
             if (b.m_enableSent)
             {
                 b.m_enableSent = false;
-                Call(b, "OnDisable", null, false);
+                Call(b, "OnDisable", null);
             }
         }
 
@@ -295,7 +288,7 @@ namespace UnityEngine
             {
                 Deactivate(b);
                 if (b.m_awoken)
-                    Call(b, "OnDestroy", null, false);
+                    Call(b, "OnDestroy", null);
                 StopCoroutines(b as MonoBehaviour, x => true);
                 invokes.RemoveAll(i => i.target == (object)b);
             }
@@ -362,6 +355,8 @@ namespace UnityEngine
                     if (c.m_stack.Count == 0)
                     {
                         c.m_done = true;
+                        foreach (Coroutine waiting in s_coroutines.Where(x => x.m_waitFor == c).ToArray())
+                            Step(waiting);
                         return;
                     }
                     continue;

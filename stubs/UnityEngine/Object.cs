@@ -26,14 +26,14 @@ namespace UnityEngine
             set { SetName(value); }
         }
 
-        internal virtual string GetName() { return m_name; }
+        internal virtual string GetName() => m_name;
         internal virtual void SetName(string value) { m_name = value; }
 
         public HideFlags hideFlags { get; set; }
 
-        public int GetInstanceID() { return m_id; }
+        public int GetInstanceID() => m_id;
 
-        public override int GetHashCode() { return m_id; }
+        public override int GetHashCode() => m_id;
 
         public override bool Equals(object other)
         {
@@ -43,9 +43,9 @@ namespace UnityEngine
             return this == o;
         }
 
-        public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+        public override string ToString() => name + " (" + GetType().FullName + ")";
 
-        static bool IsNull(Object o) { return (object)o == null || o.m_destroyed; }
+        static bool IsNull(Object o) => (object)o == null || o.m_destroyed;
 
         public static bool operator ==(Object x, Object y)
         {
@@ -55,9 +55,9 @@ namespace UnityEngine
             return ReferenceEquals(x, y);
         }
 
-        public static bool operator !=(Object x, Object y) { return !(x == y); }
+        public static bool operator !=(Object x, Object y) => !(x == y);
 
-        public static implicit operator bool(Object exists) { return !IsNull(exists); }
+        public static implicit operator bool(Object exists) => !IsNull(exists);
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
 
@@ -73,28 +73,11 @@ namespace UnityEngine
                 Host.DestroyNow(obj);
         }
 
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
-
         // No level is ever unloaded here, so every object already survives a level load.
         public static void DontDestroyOnLoad(Object target) { }
 
-        public static Object Instantiate(Object original) { return Clone.Instantiate(original, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Clone.Instantiate(original, parent); }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            Object copy = Clone.Instantiate(original, null);
-            Transform t = copy is GameObject ? ((GameObject)copy).transform : copy is Component ? ((Component)copy).transform : null;
-            if (t != null)
-            {
-                t.position = position;
-                t.rotation = rotation;
-            }
-            return copy;
-        }
-
-        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
+        public static Object Instantiate(Object original) => Clone.Instantiate(original);
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone.Instantiate(original);
 
         // Active objects of the running world only, as in Unity.
         public static Object[] FindObjectsOfType(Type type)
@@ -111,7 +94,7 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
+        public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
         public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
     }

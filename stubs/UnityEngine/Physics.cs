@@ -1,23 +1,19 @@
-// Stand-in for UnityEngine's colliders: Collider and BoxCollider keep enabled, size and center and give world bounds.
+// Stand-in for UnityEngine's colliders: Collider and BoxCollider keep enabled, size and center and give world bounds
+// (empty while the collider is disabled or its object inactive, as in Unity).
 namespace UnityEngine
 {
     public class Collider : Component
     {
-        bool m_enabled = true;
-        public bool isTrigger;
-
-        public bool enabled { get { return m_enabled; } set { m_enabled = value; } }
-        public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+        public bool enabled { get; set; } = true;
+        public bool isTrigger { get; set; }
+        public Bounds bounds => enabled && gameObject.activeInHierarchy ? WorldBounds() : new Bounds();
+        internal virtual Bounds WorldBounds() => new Bounds(transform.position, Vector3.zero);
     }
 
     public class BoxCollider : Collider
     {
-        public Vector3 center;
-        public Vector3 size = Vector3.one;
-
-        public override Bounds bounds
-        {
-            get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale)); }
-        }
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+        internal override Bounds WorldBounds() => new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale));
     }
 }

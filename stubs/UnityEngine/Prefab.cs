@@ -1,15 +1,15 @@
 // Stand-in for Unity's prefab assets: reads "<Name>.prefab.json" (found by Resources.Load) into a template object tree.
-// Format, one node per object:
+// Format, one node per object (the root takes the file's name):
 //   { "name": "Root", "active": true, "tag": "Untagged", "layer": 0,
 //     "components": { "<Type>": { "<field>": value, ... }, ... },
 //     "children": [ node, ... ] }
 // <Type> is the C# type name (full name for namespaced types; UnityEngine types may drop "UnityEngine.").
-// Keys name public or [SerializeField] fields (or, failing that, public settable properties such as Transform's
-// "localPosition" or Behaviour's "enabled"). Values: numbers, strings, bools, enums by name, Vector2/3/4, Quaternion,
-// Color, Color32 and Rect as JSON arrays ([x, y, z]; a colour's alpha defaults to 1) or objects ({"x": 1}), colours also
-// as "#RRGGBB[AA]", arrays and lists, [Serializable] objects as JSON objects. A GameObject or component value is a
-// path inside this prefab ("" the root, "a/b" a child path) or "@<Name>" for the root of another prefab; any other
-// Unity object "@<Name>" is that resource, or a blank object of the field's type so named.
+// Keys name public or [SerializeField] fields, else public settable properties (Transform's "localPosition",
+// Behaviour's "enabled", Camera's "depth"). Values: numbers, strings, bools, enums by name, arrays and lists,
+// [Serializable] objects as JSON objects; Vector2/3, Quaternion, Color, Color32 and Rect as arrays ([x, y, z]; a
+// colour's alpha defaults to 1) or objects ({"x": 1}). A GameObject or component value is a path inside this prefab
+// ("" the root, "a/b" a child path) or "@<Name>" for the root of another prefab; any other Unity object "@<Name>" is
+// that resource, or a blank object of the field's type so named.
 // After the values, every [Serializable] object in a component's fields (recursively; created when absent) that has a
 // "public GameObject gameObject" field is bound to the object at the path of its field names from the component's
 // object: form.btn.playGame takes "form/btn/playGame"; an array field takes every child of that name, in order.
@@ -21,7 +21,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -94,14 +93,25 @@ namespace UnityEngine
             return go;
         }
 
+        // A type in any loaded assembly; the program's folder's assemblies are loaded first if none holds it.
         internal static Type FindType(string name)
         {
             Type type;
             if (!s_types.TryGetValue(name, out type))
             {
-                foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-                    if ((type = a.GetType(name) ?? a.GetType("UnityEngine." + name)) != null)
-                        break;
+                for (int pass = 0; pass < 2 && type == null; pass++)
+                {
+                    if (pass == 1)
+                        foreach (string dll in Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
+                            try
+                            {
+                                AppDomain.CurrentDomain.Load(AssemblyName.GetAssemblyName(dll));
+                            }
+                            catch (Exception)
+                            {
+                            }
+                    type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name) ?? a.GetType("UnityEngine." + name)).FirstOrDefault(t => t != null);
+                }
                 s_types[name] = type;
             }
             return type;
@@ -143,7 +153,7 @@ namespace UnityEngine
                         list.Add(items[i]);
                 return list;
             }
-            if (type.Namespace == "UnityEngine" && type.IsValueType && (token.Type == JTokenType.Array || token.Type == JTokenType.String))
+            if (type.Namespace == "UnityEngine" && type.IsValueType && token.Type == JTokenType.Array)
                 return Struct(type, token);
             if (token.Type == JTokenType.Object && !type.IsPrimitive && type != typeof(string) && type.IsDefined(typeof(SerializableAttribute), false))
             {
@@ -156,28 +166,18 @@ namespace UnityEngine
 
         static object Struct(Type type, JToken token)
         {
-            float[] v;
-            if (token.Type == JTokenType.String)
-            {
-                string hex = ((string)token).TrimStart('#');
-                v = Enumerable.Range(0, hex.Length / 2).Select(i => int.Parse(hex.Substring(i * 2, 2), NumberStyles.HexNumber) / 255f).ToArray();
-            }
-            else
-                v = token.Select(t => (float)t).ToArray();
+            float[] v = token.Select(t => (float)t).ToArray();
             Func<int, float, float> at = (i, d) => i < v.Length ? v[i] : d;
             if (type == typeof(Vector2))
                 return new Vector2(at(0, 0f), at(1, 0f));
             if (type == typeof(Vector3))
                 return new Vector3(at(0, 0f), at(1, 0f), at(2, 0f));
-            if (type == typeof(Vector4))
-                return new Vector4(at(0, 0f), at(1, 0f), at(2, 0f), at(3, 0f));
             if (type == typeof(Quaternion))
                 return new Quaternion(at(0, 0f), at(1, 0f), at(2, 0f), at(3, 1f));
             if (type == typeof(Rect))
                 return new Rect(at(0, 0f), at(1, 0f), at(2, 0f), at(3, 0f));
             if (type == typeof(Color32))
-                return token.Type == JTokenType.String ? (Color32)new Color(at(0, 0f), at(1, 0f), at(2, 0f), at(3, 1f))
-                    : new Color32((byte)at(0, 0f), (byte)at(1, 0f), (byte)at(2, 0f), (byte)at(3, 255f));
+                return new Color32((byte)at(0, 0f), (byte)at(1, 0f), (byte)at(2, 0f), (byte)at(3, 255f));
             return new Color(at(0, 0f), at(1, 0f), at(2, 0f), at(3, 1f));
         }
 

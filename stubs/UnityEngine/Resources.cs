@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine's Resources and TextAsset. Load(name) looks in every folder named "Resources" under
 // Application.dataPath and under each path of env UNITY_EXTRA_RESOURCES (':' or ';' separated):
 // "<name>.prefab.json" gives a prefab (see Prefab.cs); "<name>.txt/.json/.bytes/.csv/.xml" gives a TextAsset.
-// Names match case-insensitively when no exact match exists. A loaded asset is kept until unloaded.
+// Names match case-insensitively when no exact match exists. A name not found makes the folders be looked up again.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,7 +28,7 @@ namespace UnityEngine
             m_bytes = bytes;
         }
 
-        public byte[] bytes { get { return m_bytes; } }
+        public byte[] bytes => m_bytes;
 
         public string text
         {
@@ -41,7 +41,7 @@ namespace UnityEngine
             }
         }
 
-        public override string ToString() { return text; }
+        public override string ToString() => text;
     }
 
     public static class Resources
@@ -92,36 +92,28 @@ namespace UnityEngine
             return dir;
         }
 
+        // Prefabs are kept, so a name gives the same template each time; text is read afresh.
         public static Object Load(string path)
         {
             path = path.Replace('\\', '/').Trim('/');
-            foreach (string folder in Folders())
-            {
-                string file = FindFile(folder, path + ".prefab.json");
-                if (file == null)
-                    foreach (string ext in s_textExtensions)
-                        if ((file = FindFile(folder, path + ext)) != null)
-                            break;
-                if (file == null)
-                    continue;
-                Object asset;
-                if (s_loaded.TryGetValue(file, out asset) && asset)
+            for (int pass = 0; pass < 2; pass++, s_rootsKey = null)
+                foreach (string folder in Folders())
+                {
+                    Object asset;
+                    string file = FindFile(folder, path + ".prefab.json");
+                    if (file != null)
+                    {
+                        if (!s_loaded.TryGetValue(file, out asset) || !asset)
+                            s_loaded[file] = asset = Prefab.Load(file);
+                    }
+                    else if ((file = s_textExtensions.Select(ext => FindFile(folder, path + ext)).FirstOrDefault(f => f != null)) != null)
+                        asset = new TextAsset(File.ReadAllBytes(file));
+                    else
+                        continue;
+                    asset.name = Path.GetFileName(path);
                     return asset;
-                if (file.EndsWith(".prefab.json", StringComparison.OrdinalIgnoreCase))
-                    asset = Prefab.Load(file);
-                else
-                    asset = new TextAsset(File.ReadAllBytes(file));
-                asset.name = Path.GetFileName(path);
-                s_loaded[file] = asset;
-                return asset;
-            }
+                }
             return null;
-        }
-
-        public static Object Load(string path, Type systemTypeInstance)
-        {
-            Object asset = Load(path);
-            return asset != null && systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
         }
 
         public static T Load<T>(string path) where T : Object

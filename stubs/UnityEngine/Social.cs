@@ -7,16 +7,16 @@ namespace UnityEngine
     {
         static readonly SocialPlatforms.ILocalUser s_localUser = new LocalUser();
 
-        public static SocialPlatforms.ILocalUser localUser { get { return s_localUser; } }
+        public static SocialPlatforms.ILocalUser localUser => s_localUser;
 
         public static void ShowAchievementsUI() { }
         public static void ShowLeaderboardUI() { }
 
         class LocalUser : SocialPlatforms.ILocalUser
         {
-            public bool authenticated { get { return false; } }
-            public string userName { get { return ""; } }
-            public string id { get { return "0"; } }
+            public bool authenticated => false;
+            public string userName => "";
+            public string id => "0";
             public void Authenticate(Action<bool> callback) { if (callback != null) callback(false); }
         }
     }
