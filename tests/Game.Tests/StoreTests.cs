@@ -118,6 +118,9 @@ public class StoreTests : EngineFixture
 		Assert.Equal(new[] { "Quit", "Are you sure you want to quit?", "Yes", "No" },
 			new[] { ui.title.textMesh.text, ui.message.textMesh.text, ui.positiveButton.text.textMesh.text, ui.negativeButton.text.textMesh.text });
 		Assert.True(ui.negativeButton.gameObject.activeSelf);
+		Host.PressKey(KeyCode.Escape);
+		Host.RunFrame();
+		Assert.NotNull(Alert);
 		Click(Alert, "form/ui/negativeButton");
 		Assert.False(answer);
 		Assert.Null(Scene.activePopup);
