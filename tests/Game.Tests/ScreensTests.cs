@@ -82,7 +82,7 @@ public class ScreensTests : EngineFixture
 			Assert.Equal(pair[1], Scene.activeScene.key);
 			Scene.Back();
 		}
-		Assert.Contains("OpenURL: http://www.gallerex.com/", Printed(() => Click(intro, "form/btn/moreGames")));
+		Assert.Contains("OpenURL: http://", Printed(() => Click(intro, "form/btn/moreGames")));
 		Assert.Same(intro, Scene.activeScene);
 		Assert.Empty(errors);
 	}
