@@ -40,20 +40,6 @@ public class PackageScene : ScenePanel, ISceneHandler, IDataBinding, IAutoConnec
 		{
 			
 			public GameObject gameObject;
-			
-			private tk2dUIItem _uIItem;
-			
-			
-			
-			public tk2dUIItem uIItem
-			{
-				get
-				{
-					if (null == _uIItem)
-						_uIItem = gameObject.GetComponent<tk2dUIItem>();
-					return _uIItem;
-				}
-			}
 		}
 		
 		public ScrollView_ scrollView;

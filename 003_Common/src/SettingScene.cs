@@ -26,7 +26,6 @@ public class SettingScene : ScenePanel, ISceneHandler, IDataBinding, IAutoConnec
 				public GameObject gameObject;
 				
 				private tk2dTextMesh _textMesh;
-				private tk2dUIItem _uIItem;
 				
 				
 				
@@ -39,15 +38,6 @@ public class SettingScene : ScenePanel, ISceneHandler, IDataBinding, IAutoConnec
 						return _textMesh;
 					}
 				}
-				public tk2dUIItem uIItem
-				{
-					get
-					{
-						if (null == _uIItem)
-							_uIItem = gameObject.GetComponent<tk2dUIItem>();
-						return _uIItem;
-					}
-				}
 			}
 			
 			[System.Serializable]
@@ -55,20 +45,6 @@ public class SettingScene : ScenePanel, ISceneHandler, IDataBinding, IAutoConnec
 			{
 				
 				public GameObject gameObject;
-				
-				private tk2dUIItem _uIItem;
-				
-				
-				
-				public tk2dUIItem uIItem
-				{
-					get
-					{
-						if (null == _uIItem)
-							_uIItem = gameObject.GetComponent<tk2dUIItem>();
-						return _uIItem;
-					}
-				}
 			}
 			
 			public Sound_ sound;

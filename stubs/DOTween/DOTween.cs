@@ -1,7 +1,7 @@
 // Stand-in for DOTween (namespace DG.Tweening): value tweens made with DOTween.To or
 // Transform.DOScale advance each frame by Time.deltaTime (hooked on UnityEngine.Host.onFrame),
-// call OnUpdate after each step, and end on their target value, then call OnComplete.
-// DOTween.Complete(target or id) ends matching tweens at once. As DOTween's safe mode does, a
+// call OnUpdate after each step, and end on their target value.
+// DOTween.Complete(target) ends matching tweens at once. As DOTween's safe mode does, a
 // tween whose target is destroyed, or whose setter throws, is killed.
 using System.Collections.Generic;
 using UnityEngine;
@@ -17,27 +17,18 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Linear, InQuad, OutQuad, InOutQuad }
-
     public abstract class Tween
     {
-        public object id;
         public object target;
-        internal float duration, delay, elapsed;
-        internal Ease ease = Ease.OutQuad;
-        internal TweenCallback onUpdate, onComplete;
+        internal float duration, elapsed;
+        internal TweenCallback onUpdate;
 
         internal abstract void Apply(float t);
 
+        // DOTween's default ease, OutQuad.
         internal float Eased(float t)
         {
-            switch (ease)
-            {
-                case Ease.Linear: return t;
-                case Ease.InQuad: return t * t;
-                case Ease.OutQuad: return t * (2 - t);
-                default: return t < 0.5f ? 2 * t * t : 1 - 2 * (1 - t) * (1 - t);
-            }
+            return t * (2 - t);
         }
     }
 
@@ -58,7 +49,7 @@ namespace DG.Tweening
             this.getter = getter; this.setter = setter; this.end = end; this.duration = duration; this.lerp = lerp;
         }
 
-        // The start value is read when the tween first moves, as DOTween does after its delay.
+        // The start value is read when the tween first moves, as DOTween does.
         internal override void Apply(float t)
         {
             if (!started) { start = getter(); started = true; }
@@ -70,10 +61,6 @@ namespace DG.Tweening
     {
         static readonly List<Tween> tweens = new List<Tween>();
 
-        public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
-        { return Add(new TweenerCore<float>(getter, setter, endValue, duration, (a, b, t) => a + (b - a) * t)); }
-        public static Tweener To(DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 endValue, float duration)
-        { return Add(new TweenerCore<Vector2>(getter, setter, endValue, duration, (a, b, t) => a + (b - a) * t)); }
         public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
         { return Add(new TweenerCore<Vector3>(getter, setter, endValue, duration, (a, b, t) => a + (b - a) * t)); }
         public static Tweener To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration)
@@ -87,13 +74,13 @@ namespace DG.Tweening
             return tween;
         }
 
-        // Ends every tween whose target or id is the given object; returns how many.
+        // Ends every tween whose target is the given object; returns how many.
         public static int Complete(object targetOrId)
         {
             int count = 0;
             foreach (Tween tween in tweens.ToArray())
             {
-                if (targetOrId == null || !(targetOrId.Equals(tween.target) || targetOrId.Equals(tween.id))) continue;
+                if (targetOrId == null || !targetOrId.Equals(tween.target)) continue;
                 tweens.Remove(tween);
                 if (Step(tween, 1)) count++;
             }
@@ -106,8 +93,7 @@ namespace DG.Tweening
             {
                 if (!tweens.Contains(tween)) continue;
                 tween.elapsed += Time.deltaTime;
-                float t = tween.elapsed - tween.delay;
-                if (t < 0) continue;
+                float t = tween.elapsed;
                 float progress = tween.duration > 0 ? Mathf.Min(1, t / tween.duration) : 1;
                 if (progress >= 1) tweens.Remove(tween);
                 if (!Step(tween, progress)) tweens.Remove(tween);
@@ -126,7 +112,6 @@ namespace DG.Tweening
                 return false;
             }
             if (tween.onUpdate != null) tween.onUpdate();
-            if (progress >= 1 && tween.onComplete != null) tween.onComplete();
             return true;
         }
     }
@@ -134,10 +119,6 @@ namespace DG.Tweening
     public static class TweenSettingsExtensions
     {
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
-        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
-        public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
-        public static T SetId<T>(this T t, object id) where T : Tween { t.id = id; return t; }
         public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
     }
 

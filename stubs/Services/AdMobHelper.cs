@@ -6,7 +6,6 @@ public static class AdMobHelper
 {
     public class Reward
     {
-        public string Type;
         public double Amount;
     }
 

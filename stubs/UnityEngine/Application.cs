@@ -63,8 +63,6 @@ namespace UnityEngine
             }
         }
 
-        public static string loadedLevelName { get; private set; }
-
         public static void OpenURL(string url)
         {
             Console.WriteLine("OpenURL: " + url);
@@ -78,12 +76,10 @@ namespace UnityEngine
         // There are no scene files: a level "loads" at once and leaves the objects as they are.
         public static void LoadLevel(string name)
         {
-            loadedLevelName = name;
         }
 
         public static AsyncOperation LoadLevelAsync(string name)
         {
-            loadedLevelName = name;
             return new AsyncOperation();
         }
     }
@@ -101,8 +97,6 @@ namespace UnityEngine
         class Store
         {
             public Dictionary<string, string> strings = new Dictionary<string, string>();
-            public Dictionary<string, int> ints = new Dictionary<string, int>();
-            public Dictionary<string, float> floats = new Dictionary<string, float>();
         }
 
         static Store s_store;
@@ -122,39 +116,13 @@ namespace UnityEngine
             }
         }
 
-        static void Remove(string key)
-        {
-            Prefs.strings.Remove(key);
-            Prefs.ints.Remove(key);
-            Prefs.floats.Remove(key);
-        }
+        public static void SetString(string key, string value) { Prefs.strings[key] = value; }
+        public static bool HasKey(string key) => Prefs.strings.ContainsKey(key);
 
-        public static void SetString(string key, string value) { Remove(key); Prefs.strings[key] = value; }
-        public static void SetInt(string key, int value) { Remove(key); Prefs.ints[key] = value; }
-        public static void SetFloat(string key, float value) { Remove(key); Prefs.floats[key] = value; }
-        public static string GetString(string key) => GetString(key, "");
-        public static int GetInt(string key) => GetInt(key, 0);
-        public static float GetFloat(string key) => GetFloat(key, 0f);
-        public static bool HasKey(string key) => Prefs.strings.ContainsKey(key) || Prefs.ints.ContainsKey(key) || Prefs.floats.ContainsKey(key);
-        public static void DeleteKey(string key) { Remove(key); }
-        public static void DeleteAll() { s_store = new Store(); s_file = Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); }
-
-        public static string GetString(string key, string defaultValue)
+        public static string GetString(string key)
         {
             string value;
-            return Prefs.strings.TryGetValue(key, out value) ? value : defaultValue;
-        }
-
-        public static int GetInt(string key, int defaultValue)
-        {
-            int value;
-            return Prefs.ints.TryGetValue(key, out value) ? value : defaultValue;
-        }
-
-        public static float GetFloat(string key, float defaultValue)
-        {
-            float value;
-            return Prefs.floats.TryGetValue(key, out value) ? value : defaultValue;
+            return Prefs.strings.TryGetValue(key, out value) ? value : "";
         }
 
         public static void Save()

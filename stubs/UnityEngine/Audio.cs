@@ -5,13 +5,12 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         public int samples { get; private set; }
-        public int channels { get; private set; }
         public int frequency { get; private set; }
         public float length => frequency == 0 ? 0f : (float)samples / frequency;
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { m_name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+            return new AudioClip { m_name = name, samples = lengthSamples, frequency = frequency };
         }
     }
 
@@ -19,11 +18,8 @@ namespace UnityEngine
     {
         [System.NonSerialized] float m_start = -1f;
         public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
 
         public bool isPlaying
         {
@@ -40,9 +36,5 @@ namespace UnityEngine
             if (isActiveAndEnabled)
                 m_start = Time.time;
         }
-
-        public void Stop() => m_start = -1f;
-        public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 }

@@ -17,34 +17,17 @@ namespace UnityEngine
 
         public GameObject gameObject => m_gameObject;
         public Transform transform => m_gameObject.transform;
-        public string tag { get => m_gameObject.tag; set => m_gameObject.tag = value; }
         internal override string GetName() => m_gameObject.name;
         internal override void SetName(string value) => m_gameObject.name = value;
         public bool CompareTag(string tag) => m_gameObject.tag == tag;
 
-        public Component GetComponent(Type type) => m_gameObject.GetComponent(type);
         public T GetComponent<T>() => m_gameObject.GetComponent<T>();
-        public Component[] GetComponents(Type type) => m_gameObject.GetComponents(type);
-        public T[] GetComponents<T>() => m_gameObject.GetComponents<T>();
-        public Component GetComponentInChildren(Type t, bool includeInactive = false) => m_gameObject.GetComponentInChildren(t, includeInactive);
         public T GetComponentInChildren<T>(bool includeInactive = false) => m_gameObject.GetComponentInChildren<T>(includeInactive);
-        public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => m_gameObject.GetComponentsInChildren(t, includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_gameObject.GetComponentsInChildren<T>(includeInactive);
-        public Component GetComponentInParent(Type t) => m_gameObject.GetComponentInParent(t);
-        public T GetComponentInParent<T>() => m_gameObject.GetComponentInParent<T>();
-        public Component[] GetComponentsInParent(Type t, bool includeInactive = false) => m_gameObject.GetComponentsInParent(t, includeInactive);
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => m_gameObject.GetComponentsInParent<T>(includeInactive);
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             m_gameObject.SendMessage(methodName, value, options);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options) => m_gameObject.SendMessage(methodName, options);
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            m_gameObject.BroadcastMessage(methodName, parameter, options);
         }
     }
 
@@ -71,8 +54,6 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public static void print(object message) => Debug.Log(message);
-
         public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine, null);
 
         public Coroutine StartCoroutine(string methodName, object value = null)
@@ -88,8 +69,6 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(string methodName) => Host.StopCoroutines(this, c => c.m_method == methodName);
-        public void StopCoroutine(Coroutine routine) => Host.StopCoroutines(this, c => c == routine);
-        public void StopAllCoroutines() => Host.StopCoroutines(this, c => true);
         public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, -1f);
 
         public void InvokeRepeating(string methodName, float time, float repeatRate)
@@ -97,9 +76,7 @@ namespace UnityEngine
             Host.invokes.Add(new Host.Invocation { target = this, method = methodName, time = Time.time + time, repeat = repeatRate });
         }
 
-        public void CancelInvoke() => Host.invokes.RemoveAll(i => i.target == (object)this);
         public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(i => i.target == (object)this && i.method == methodName);
-        public bool IsInvoking(string methodName) => Host.invokes.Exists(i => i.target == (object)this && i.method == methodName);
     }
 
     public class YieldInstruction

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's GameObject and SendMessageOptions: components (AddComponent honours [RequireComponent]),
-// GetComponent(s) in self/children/parents, SetActive with Awake/OnEnable/OnDisable, tag, layer, FindGameObjectsWithTag,
-// SendMessage and BroadcastMessage.
+// GetComponent(s) in self/children, SetActive with Awake/OnEnable/OnDisable, tag, layer, FindGameObjectsWithTag,
+// SendMessage.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -39,7 +39,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public bool activeSelf => m_activeSelf;
         public bool activeInHierarchy => m_activeSelf && (m_transform.m_parent == null || m_transform.m_parent.gameObject.activeInHierarchy);
-        public bool CompareTag(string tag) => this.tag == tag;
 
         public void SetActive(bool value)
         {
@@ -56,7 +55,7 @@ namespace UnityEngine
         public Component AddComponent(Type componentType)
         {
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                foreach (Type t in new[] { req.m_Type0, req.m_Type1 })
                     if (t != null && GetComponent(t) == null)
                         AddComponent(t);
             Component c;
@@ -88,38 +87,19 @@ namespace UnityEngine
                     yield return go;
         }
 
-        internal IEnumerable<GameObject> Ancestry(bool includeInactive)
-        {
-            for (Transform t = m_transform; t != null; t = t.m_parent)
-                if (includeInactive || t.gameObject.activeInHierarchy)
-                    yield return t.gameObject;
-        }
-
         static Component[] Of(IEnumerable<GameObject> objects, Type type) => objects.SelectMany(go => go.m_components).Where(type.IsInstanceOfType).ToArray();
 
         public Component GetComponent(Type type) => m_components.FirstOrDefault(type.IsInstanceOfType);
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-        public Component[] GetComponents(Type type) => Of(new[] { this }, type);
         public T[] GetComponents<T>() => m_components.OfType<T>().ToArray();
         public Component GetComponentInChildren(Type type, bool includeInactive = false) => GetComponentsInChildren(type, includeInactive).FirstOrDefault();
         public T GetComponentInChildren<T>(bool includeInactive = false) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => Of(Tree(includeInactive), type);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-        public Component GetComponentInParent(Type type) => GetComponentsInParent(type).FirstOrDefault();
-        public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
-        public Component[] GetComponentsInParent(Type type, bool includeInactive = false) => Of(Ancestry(includeInactive), type);
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => GetComponentsInParent(typeof(T), includeInactive).Cast<T>().ToArray();
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             Deliver(new[] { this }, methodName, value, options);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            Deliver(Tree(false).ToArray(), methodName, parameter, options);
         }
 
         // Every MonoBehaviour of the active targets, disabled ones too, as in Unity.
@@ -133,7 +113,6 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
-        public static GameObject Find(string name) => Host.objects.FirstOrDefault(go => !go.m_destroyed && go.activeInHierarchy && go.name == name);
         public static GameObject[] FindGameObjectsWithTag(string tag) => Host.objects.Where(go => !go.m_destroyed && go.activeInHierarchy && go.tag == tag).ToArray();
     }
 }

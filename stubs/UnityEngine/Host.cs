@@ -12,7 +12,7 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Menu = 319
+        Escape = 27
     }
 
     public static class Time
@@ -21,7 +21,6 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float time => (float)s_time;
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime => Host.FrameTime;
         public static float realtimeSinceStartup => (float)s_realtime;
         public static int frameCount { get; internal set; }
     }
@@ -32,7 +31,6 @@ namespace UnityEngine
         internal static HashSet<KeyCode> s_pressed = new HashSet<KeyCode>(), s_down = new HashSet<KeyCode>();
         public static bool multiTouchEnabled { get; set; } = true;
         public static bool GetKeyDown(KeyCode key) => s_down.Contains(key);
-        public static int touchCount => 0;
     }
 
     public static class Host

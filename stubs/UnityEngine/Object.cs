@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's Object and HideFlags: name, instance id, Unity's == (a destroyed object equals null),
-// Destroy (at the end of the frame), DestroyImmediate, DontDestroyOnLoad, Instantiate (see Clone.cs), FindObject(s)OfType.
+// Destroy (at the end of the frame), DontDestroyOnLoad, Instantiate (see Clone.cs), FindObject(s)OfType.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,8 +9,7 @@ namespace UnityEngine
     [Flags]
     public enum HideFlags
     {
-        None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8,
-        DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61
+        None = 0, DontSave = 52
     }
 
     public class Object
@@ -31,7 +30,6 @@ namespace UnityEngine
 
         public HideFlags hideFlags { get; set; }
 
-        public int GetInstanceID() => m_id;
 
         public override int GetHashCode() => m_id;
 
@@ -67,12 +65,6 @@ namespace UnityEngine
                 Host.DestroyLater(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (obj)
-                Host.DestroyNow(obj);
-        }
-
         // No level is ever unloaded here, so every object already survives a level load.
         public static void DontDestroyOnLoad(Object target) { }
 
@@ -95,7 +87,6 @@ namespace UnityEngine
         }
 
         public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
         public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
     }
 }

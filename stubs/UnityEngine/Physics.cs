@@ -5,7 +5,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
         public Bounds bounds => enabled && gameObject.activeInHierarchy ? WorldBounds() : new Bounds();
         internal virtual Bounds WorldBounds() => new Bounds(transform.position, Vector3.zero);
     }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's rendering types: Camera, Screen, Renderer, MeshRenderer, MeshFilter, Mesh, Material,
-// Shader, Texture, Font, CharacterInfo, RenderSettings and their enums. They keep the values set on them
+// Shader, Font, CharacterInfo, RenderSettings and their enums. They keep the values set on them
 // and draw nothing.
 using System;
 using System.Collections.Generic;
@@ -14,17 +14,16 @@ namespace UnityEngine
 
     public enum FontStyle
     {
-        Normal, Bold, Italic, BoldAndItalic
+        Normal
     }
 
     public enum FogMode
     {
-        Linear = 1, Exponential = 2, ExponentialSquared = 3
+        ExponentialSquared = 3
     }
 
     public static class Screen
     {
-        public static int width { get; set; } = 640;
         public static int height { get; set; } = 960;
     }
 
@@ -35,7 +34,6 @@ namespace UnityEngine
         public float orthographicSize { get; set; } = 5f;
         public float fieldOfView { get; set; } = 60f;
         public int cullingMask { get; set; } = -1;
-        public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 
         // The first enabled camera tagged "MainCamera".
         public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
@@ -46,10 +44,8 @@ namespace UnityEngine
         bool m_enabled = true;
         Material m_material;
         public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
 
         public bool enabled { get => m_enabled; set => m_enabled = value; }
-        public bool isVisible => m_enabled && gameObject.activeInHierarchy;
         public Material sharedMaterial { get => m_material; set => m_material = value; }
 
         // Reading material gives this renderer its own copy, as in Unity.
@@ -63,16 +59,6 @@ namespace UnityEngine
             }
             set => m_material = value;
         }
-
-        public Bounds bounds
-        {
-            get
-            {
-                MeshFilter filter = GetComponent<MeshFilter>();
-                Bounds b = filter != null && filter.sharedMesh != null ? filter.sharedMesh.bounds : new Bounds();
-                return new Bounds(transform.TransformPoint(b.center), Vector3.Scale(b.size, transform.lossyScale));
-            }
-        }
     }
 
     public class MeshRenderer : Renderer
@@ -83,7 +69,6 @@ namespace UnityEngine
     {
         Mesh m_mesh;
 
-        public Mesh sharedMesh { get => m_mesh; set => m_mesh = value; }
         public Mesh mesh { get => m_mesh ?? (m_mesh = new Mesh()); set => m_mesh = value; }
     }
 
@@ -94,14 +79,6 @@ namespace UnityEngine
         public Color[] colors { get; set; } = new Color[0];
         public int[] triangles { get; set; } = new int[0];
         public Bounds bounds { get; set; }
-
-        public void Clear()
-        {
-            vertices = new Vector3[0];
-            uv = new Vector2[0];
-            colors = new Color[0];
-            triangles = new int[0];
-        }
 
         public void RecalculateBounds()
         {
@@ -117,7 +94,7 @@ namespace UnityEngine
         public static Shader Find(string name) => new Shader { m_name = name };
     }
 
-    // Keeps its shader properties by name; "_Color" and "_MainTex" are also color and mainTexture.
+    // Keeps its shader properties by name.
     public class Material : Object
     {
         [NonSerialized] internal bool m_instance;
@@ -136,27 +113,13 @@ namespace UnityEngine
         Material() { }
 
         object Get(string name, object fallback) => m_properties.TryGetValue(name, out object value) ? value : fallback;
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-        public bool HasProperty(string name) => m_properties.ContainsKey(name);
-        public void SetColor(string name, Color value) => m_properties[name] = value;
-        public Color GetColor(string name) => (Color)Get(name, Color.white);
         public void SetFloat(string name, float value) => m_properties[name] = value;
         public float GetFloat(string name) => (float)Get(name, 0f);
-        public void SetTexture(string name, Texture value) => m_properties[name] = value;
-        public Texture GetTexture(string name) => (Texture)Get(name, null);
-    }
-
-    public class Texture : Object
-    {
-        public int width { get; set; }
-        public int height { get; set; }
     }
 
     public struct CharacterInfo
     {
-        public int index, size, advance, minX, maxX, minY, maxY;
-        public FontStyle style;
+        public int advance, minX, maxX, minY, maxY;
         public Vector2 uvBottomLeft, uvBottomRight, uvTopLeft, uvTopRight;
     }
 
@@ -164,16 +127,14 @@ namespace UnityEngine
     public sealed class Font : Object
     {
         public delegate void FontTextureRebuildCallback();
-        public Material material { get; set; }
         public int fontSize { get; set; } = 16;
-        public int lineHeight { get; set; } = 16;
         public FontTextureRebuildCallback textureRebuildCallback { get; set; }
 
         public void RequestCharactersInTexture(string characters, int size = 0, FontStyle style = FontStyle.Normal) { }
         public bool GetCharacterInfo(char ch, out CharacterInfo info, int size = 0, FontStyle style = FontStyle.Normal)
         {
             int s = size > 0 ? size : fontSize;
-            info = new CharacterInfo { index = ch, size = s, style = style, advance = s / 2, maxX = s / 2, maxY = s };
+            info = new CharacterInfo { advance = s / 2, maxX = s / 2, maxY = s };
             return true;
         }
     }
@@ -181,7 +142,6 @@ namespace UnityEngine
     public static class RenderSettings
     {
         public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
-        public static float flareFadeSpeed { get; set; } = 3f;
         public static float flareStrength { get; set; } = 1f;
         public static float haloStrength { get; set; } = 0.5f;
         public static bool fog { get; set; }

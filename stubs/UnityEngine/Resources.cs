@@ -116,11 +116,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static T Load<T>(string path) where T : Object
-        {
-            return Load(path) as T;
-        }
-
         public static void UnloadAsset(Object assetToUnload)
         {
             foreach (var pair in s_loaded.Where(p => ReferenceEquals(p.Value, assetToUnload)).ToList())

@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine's Social API: no sign-in service exists, so the local user is never authenticated.
-using System;
-
 namespace UnityEngine
 {
     public static class Social
@@ -9,15 +7,9 @@ namespace UnityEngine
 
         public static SocialPlatforms.ILocalUser localUser => s_localUser;
 
-        public static void ShowAchievementsUI() { }
-        public static void ShowLeaderboardUI() { }
-
         class LocalUser : SocialPlatforms.ILocalUser
         {
             public bool authenticated => false;
-            public string userName => "";
-            public string id => "0";
-            public void Authenticate(Action<bool> callback) { if (callback != null) callback(false); }
         }
     }
 }
@@ -27,8 +19,5 @@ namespace UnityEngine.SocialPlatforms
     public interface ILocalUser
     {
         bool authenticated { get; }
-        string userName { get; }
-        string id { get; }
-        void Authenticate(Action<bool> callback);
     }
 }

@@ -19,7 +19,6 @@ namespace UnityEngine
         public Vector3 localPosition { get => m_localPosition; set => m_localPosition = value; }
         public Quaternion localRotation { get => m_localRotation; set => m_localRotation = value; }
         public Vector3 localScale { get => m_localScale; set => m_localScale = value; }
-        public Vector3 localEulerAngles { get => m_localRotation.eulerAngles; set => m_localRotation = Quaternion.Euler(value); }
 
         public Vector3 position
         {
@@ -56,7 +55,6 @@ namespace UnityEngine
             set => SetParent(value, true);
         }
 
-        public void SetParent(Transform parent) => SetParent(parent, true);
 
         public void SetParent(Transform parent, bool worldPositionStays)
         {
@@ -83,7 +81,6 @@ namespace UnityEngine
                 Host.ActivityChanged(gameObject, !wasActive);
         }
 
-        public Transform root => m_parent == null ? this : m_parent.root;
         public int childCount => m_children.Count;
         public Transform GetChild(int index) => m_children[index];
 
@@ -100,15 +97,6 @@ namespace UnityEngine
                     return null;
             }
             return t;
-        }
-
-        public void SetAsLastSibling()
-        {
-            if (m_parent != null)
-            {
-                m_parent.m_children.Remove(this);
-                m_parent.m_children.Add(this);
-            }
         }
 
         public IEnumerator GetEnumerator() => m_children.ToArray().GetEnumerator();

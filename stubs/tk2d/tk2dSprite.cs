@@ -1,5 +1,5 @@
 // Stand-in for 2D Toolkit's sprites (tk2dBaseSprite, tk2dSprite, tk2dSlicedSprite): keep colour,
-// sprite id/name, scale and sliced dimensions; there is no sprite collection and nothing is drawn.
+// sprite name and sliced dimensions; there is no sprite collection and nothing is drawn.
 using UnityEngine;
 
 [RequireComponent(typeof(MeshRenderer)), RequireComponent(typeof(MeshFilter))]
@@ -8,16 +8,11 @@ public abstract class tk2dBaseSprite : MonoBehaviour
     public enum Anchor { LowerLeft, LowerCenter, LowerRight, MiddleLeft, MiddleCenter, MiddleRight, UpperLeft, UpperCenter, UpperRight }
 
     [SerializeField] Color _color = Color.white;
-    [SerializeField] Vector3 _scale = Vector3.one;
-    [SerializeField] int _spriteId;
     // No collection to look names up in: the name last set is kept as given.
     public string spriteName = "";
 
     public Color color { get { return _color; } set { _color = value; } }
-    public Vector3 scale { get { return _scale; } set { _scale = value; } }
-    public int spriteId { get { return _spriteId; } set { _spriteId = value; } }
 
-    public void SetSprite(int newSpriteId) { _spriteId = newSpriteId; }
     public bool SetSprite(string name) { spriteName = name; return true; }
 
     // As tk2d: the bounds' centre moves to the depth of the render layer.

@@ -1,23 +1,18 @@
 // Stand-in for 2D Toolkit's tk2dUIItem: a touchable item. No input system here: a host drives it
-// with SimulatePress/SimulateRelease/SimulateClick, which raise the events and send the messages
-// (down, up, click, release, in tk2d's order) to sendMessageTarget with the item as argument.
+// with SimulatePress/SimulateRelease/SimulateClick, which raise the events (down, up, click, release,
+// in tk2d's order) and send the click message to sendMessageTarget with the item as argument.
 using System;
 using UnityEngine;
 
 public class tk2dUIItem : MonoBehaviour
 {
     public GameObject sendMessageTarget = null;
-    public string SendMessageOnDownMethodName = "";
-    public string SendMessageOnUpMethodName = "";
     public string SendMessageOnClickMethodName = "";
-    public string SendMessageOnReleaseMethodName = "";
 
-    public event Action OnDown, OnUp, OnClick, OnRelease;
-    public event Action<tk2dUIItem> OnDownUIItem, OnUpUIItem, OnClickUIItem, OnReleaseUIItem;
+    public event Action OnDown, OnClick, OnRelease;
+    public event Action<tk2dUIItem> OnDownUIItem, OnUpUIItem;
 
-    bool isChildOfAnotherUIItem = false;
-    public bool IsChildOfAnotherUIItem { get { return isChildOfAnotherUIItem; } }
-    public void InternalSetIsChildOfAnotherUIItem(bool state) { isChildOfAnotherUIItem = state; }
+    public void InternalSetIsChildOfAnotherUIItem(bool state) { }
 
     public bool IsPressed { get; private set; }
 
@@ -31,7 +26,6 @@ public class tk2dUIItem : MonoBehaviour
         IsPressed = true;
         if (OnDown != null) OnDown();
         if (OnDownUIItem != null) OnDownUIItem(this);
-        DoSendMessage(SendMessageOnDownMethodName);
     }
 
     // Host: the finger lifts; over the item (the default) this is a click.
@@ -39,18 +33,13 @@ public class tk2dUIItem : MonoBehaviour
     {
         if (!IsPressed) return;
         IsPressed = false;
-        if (OnUp != null) OnUp();
         if (OnUpUIItem != null) OnUpUIItem(this);
-        DoSendMessage(SendMessageOnUpMethodName);
         if (overItem && Touchable)
         {
             if (OnClick != null) OnClick();
-            if (OnClickUIItem != null) OnClickUIItem(this);
             DoSendMessage(SendMessageOnClickMethodName);
         }
         if (OnRelease != null) OnRelease();
-        if (OnReleaseUIItem != null) OnReleaseUIItem(this);
-        DoSendMessage(SendMessageOnReleaseMethodName);
     }
 
     public void SimulateClick()
