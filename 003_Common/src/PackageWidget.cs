@@ -88,8 +88,6 @@ public class PackageWidget : MonoBehaviour, IAutoConnecting
 	[System.NonSerialized]
 	public Data.Package data;
 	
-	GameObject parent;
-	
 	/// <summary>
 	/// Locked is the rule of MorePackageScene.OnClick_PackageWidget: an IAP package owned neither
 	/// by itself nor through the all-packages unlock.
@@ -103,7 +101,6 @@ public class PackageWidget : MonoBehaviour, IAutoConnecting
 	public void SetData(Data.Package _data, GameObject parent)
 	{
 		data = _data;
-		this.parent = parent;
 		DataBinding(null);
 	}
 	

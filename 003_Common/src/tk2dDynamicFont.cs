@@ -24,30 +24,34 @@ public class tk2dDynamicFont : MonoBehaviour
 	/// </summary>
 	public void UpdateText(string text, int maxChars, TextAnchor anchor, Vector3 scale, float spacing, float lineSpacing, Vector3[] verts, Vector2[] uvs, int[] triangles)
 	{
-		if (text == null) text = "";
-		if (text.Length > maxChars) text = text.Substring(0, maxChars);
+		if (text == null) {
+			text = "";
+		}
+		if (text.Length > maxChars) {
+			text = text.Substring(0, maxChars);
+		}
 		// Asking for the characters may rebuild the font texture, which calls textureRebuildCallback.
 		font.RequestCharactersInTexture(text, fontSize, fontStyle);
 
 		float toWorld = 2.0f * orthoSize / targetHeight;
 		float lineHeight = fontSize + lineSpacing;
 		string[] lines = text.Split('\n');
-		int column = (int)anchor % 3, row = (int)anchor / 3;
-		float y = row * 0.5f * lines.Length * lineHeight - fontSize;
+		int column = (int)anchor % 3;
+		int row = (int)anchor / 3;
+		// Line spacing comes between lines only.
+		float y = row * 0.5f * (lines.Length * lineHeight - lineSpacing) - fontSize;
 
 		int q = 0;
-		foreach (string line in lines)
-		{
-			float width = 0;
-			foreach (char c in line)
-			{
+		foreach (string line in lines) {
+			// Spacing comes between characters only.
+			float width = -spacing;
+			foreach (char c in line) {
 				CharacterInfo ci;
 				font.GetCharacterInfo(c, out ci, fontSize, fontStyle);
 				width += ci.advance + spacing;
 			}
 			float x = -column * 0.5f * width;
-			foreach (char c in line)
-			{
+			foreach (char c in line) {
 				CharacterInfo ci;
 				font.GetCharacterInfo(c, out ci, fontSize, fontStyle);
 				int v = q * 4;
@@ -60,17 +64,24 @@ public class tk2dDynamicFont : MonoBehaviour
 				uvs[v + 2] = ci.uvTopLeft;
 				uvs[v + 3] = ci.uvTopRight;
 				int t = q * 6;
-				triangles[t + 0] = v; triangles[t + 1] = v + 2; triangles[t + 2] = v + 1;
-				triangles[t + 3] = v + 2; triangles[t + 4] = v + 3; triangles[t + 5] = v + 1;
+				triangles[t + 0] = v;
+				triangles[t + 1] = v + 2;
+				triangles[t + 2] = v + 1;
+				triangles[t + 3] = v + 2;
+				triangles[t + 4] = v + 3;
+				triangles[t + 5] = v + 1;
 				x += ci.advance + spacing;
 				++q;
 			}
 			y -= lineHeight;
 		}
-		for (; q < maxChars; ++q)
-		{
-			for (int i = 0; i < 4; ++i) verts[q * 4 + i] = Vector3.zero;
-			for (int i = 0; i < 6; ++i) triangles[q * 6 + i] = 0;
+		for (; q < maxChars; ++q) {
+			for (int i = 0; i < 4; ++i) {
+				verts[q * 4 + i] = Vector3.zero;
+			}
+			for (int i = 0; i < 6; ++i) {
+				triangles[q * 6 + i] = 0;
+			}
 		}
 	}
 
@@ -81,8 +92,7 @@ public class tk2dDynamicFont : MonoBehaviour
 
 	public void UpdateColors(Color color, Color[] colors)
 	{
-		for (int i = 0; i < colors.Length; ++i)
-		{
+		for (int i = 0; i < colors.Length; ++i) {
 			colors[i] = color;
 		}
 	}
@@ -93,10 +103,8 @@ public class tk2dDynamicFont : MonoBehaviour
 	/// </summary>
 	public void OnTextureRebuildCallback()
 	{
-		foreach (tk2dDynamicTextMesh textMesh in FindObjectsOfType<tk2dDynamicTextMesh>())
-		{
-			if (textMesh.dynamicFont == this)
-			{
+		foreach (tk2dDynamicTextMesh textMesh in FindObjectsOfType<tk2dDynamicTextMesh>()) {
+			if (textMesh.dynamicFont == this) {
 				textMesh.OnTextureRebuildCallback();
 			}
 		}

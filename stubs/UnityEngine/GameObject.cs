@@ -22,15 +22,13 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
 
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             m_name = name;
             m_template = Prefab.s_building > 0;
             m_transform = (Transform)AddComponent(typeof(Transform));
             if (!m_template)
                 Host.objects.Add(this);
-            foreach (Type type in components)
-                AddComponent(type);
         }
 
         public Transform transform => m_transform;

@@ -13,8 +13,7 @@
 // After the values, every [Serializable] object in a component's fields (recursively; created when absent) that has a
 // "public GameObject gameObject" field is bound to the object at the path of its field names from the component's
 // object: form.btn.playGame takes "form/btn/playGame"; an array field takes every child of that name, in order.
-// A HierarchyPathAttribute carrying a string path (on the field, its class or its gameObject field) replaces the
-// field's name in the path. Components marked AutoConnectingIgnoreAttribute are left out of the binding.
+// Components marked AutoConnectingIgnoreAttribute are left out of the binding.
 // Example: { "name": "Dialog", "components": { "AlertPopup": {} }, "children": [ { "name": "form", "children": [
 //   { "name": "ui", "children": [ { "name": "title", "components": { "tk2dTextMesh": { "text": "Hi" } } } ] } ] } ] }
 // A loaded prefab is a template: no message reaches it. Instantiate makes the live copy.
@@ -229,7 +228,7 @@ namespace UnityEngine
             foreach (FieldInfo f in Clone.Fields(target.GetType()))
             {
                 Type type = f.FieldType;
-                string segment = PathOf(f) ?? PathOf(type) ?? f.Name;
+                string segment = f.Name;
                 if (type.IsArray && Bindable(type.GetElementType()))
                 {
                     var current = (Array)f.GetValue(target);
@@ -263,26 +262,6 @@ namespace UnityEngine
         {
             FieldInfo goField = type.GetField("gameObject", BindingFlags.Instance | BindingFlags.Public);
             return goField != null && goField.FieldType == typeof(GameObject);
-        }
-
-        // A path carried by an attribute named HierarchyPathAttribute (on the member, or for a class, on its gameObject field).
-        static string PathOf(MemberInfo member)
-        {
-            var attributes = member.GetCustomAttributes(true).ToList();
-            var type = member as Type;
-            FieldInfo goField = type == null ? null : type.GetField("gameObject", BindingFlags.Instance | BindingFlags.Public);
-            if (goField != null)
-                attributes.AddRange(goField.GetCustomAttributes(true));
-            foreach (object a in attributes.Where(a => a.GetType().Name == "HierarchyPathAttribute"))
-            {
-                Type t = a.GetType();
-                string path = t.GetFields().Where(x => x.FieldType == typeof(string)).Select(x => (string)x.GetValue(a))
-                    .Concat(t.GetProperties().Where(x => x.PropertyType == typeof(string)).Select(x => (string)x.GetValue(a)))
-                    .FirstOrDefault(s => !string.IsNullOrEmpty(s));
-                if (path != null)
-                    return path;
-            }
-            return null;
         }
     }
 }

@@ -341,6 +341,14 @@ public class ControlsTests : EngineFixture
 		Host.RunFrame();
 		Assert.NotSame(mesh, filter.mesh);
 		Assert.Equal(new Vector3(-16, -16, 0), filter.mesh.vertices[0]);
+
+		// Spacing comes between characters and line spacing between lines: lower-right text ends at (0, 0).
+		textMesh.spacing = 4;
+		textMesh.lineSpacing = 8;
+		textMesh.anchor = TextAnchor.LowerRight;
+		Host.RunFrame();
+		Assert.Equal(new Vector3(-16, 0, 0), filter.mesh.vertices[4]);
+		Assert.Equal(new Vector3(0, 32, 0), filter.mesh.vertices[7]);
 		Assert.Empty(errors);
 	}
 

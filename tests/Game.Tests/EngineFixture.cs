@@ -29,7 +29,7 @@ public abstract class EngineFixture : IDisposable
 			errors.Add(condition);
 	}
 
-	// Panels unregister as they are destroyed; Scene's public statics are set back by hand.
+	// Panels unregister as they are destroyed; Scene's public statics and billing are set back by hand.
 	static void Reset()
 	{
 		Host.Reset();
@@ -40,6 +40,8 @@ public abstract class EngineFixture : IDisposable
 		Scene.onLoadLevelComplete = null;
 		Scene.iDirector = null;
 		Scene.iSceneDirector = null;
+		Common.Store.UncleBill.paid = false;
+		Common.Store.UncleBill.purchases = new string[0];
 	}
 
 	public void Dispose()

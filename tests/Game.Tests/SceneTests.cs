@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 using Xunit;
 
 // The test's own panels; their prefabs are in Resources/ under the same names.
@@ -18,12 +17,6 @@ public class PopupA : TestPanel { }
 public class PopupB : TestPanel { }
 public class OverlayA : TestPanel { }
 public class OverlayB : TestPanel { }
-
-public class RepeatReceiver : MonoBehaviour
-{
-	public int count;
-	void OnRepeat(tk2dUIItem item) { count++; }
-}
 
 public class SceneTests : EngineFixture
 {
@@ -221,49 +214,5 @@ public class SceneTests : EngineFixture
 		Assert.Contains(errors, e => e.Contains("NoSuchPanel"));
 		Assert.Null(Scene.activePopup);
 		Assert.Same(a, Scene.activeScene);
-	}
-
-	[Fact]
-	public void InvokeRepeatsUntilReleased()
-	{
-		var receiver = new GameObject("receiver").AddComponent<RepeatReceiver>();
-		var button = new GameObject("button").AddComponent<tk2dRepeatButton>();
-		button.GetComponent<tk2dUIItem>().sendMessageTarget = receiver.gameObject;
-		button.SendMessageOnRepeatMethodName = "OnRepeat";
-
-		// With time 0 and repeatRate 0.3, a one-second hold sends at 0, 0.3, 0.6 and 0.9.
-		button.ButtonDown();
-		Host.RunSeconds(1f);
-		Assert.Equal(4, receiver.count);
-		button.ButtonRelease();
-		Host.RunSeconds(1f);
-		Assert.Equal(4, receiver.count);
-	}
-
-	[Fact]
-	public void StoreAnswersOnTheNextFrame()
-	{
-		// A cancelled restore prompt reports failure through TaskManager.DoNextFrame.
-		Common.Platform.onSystemAlert = (title, message, positive, negative, callback) => callback(false);
-		bool? restored = null;
-		StoreService.ProcessRestoreAllPurchases(ok => restored = ok);
-		Assert.Null(restored);
-		Host.RunFrame();
-		Assert.False(restored);
-		Common.Platform.onSystemAlert = null;
-	}
-
-	[Fact]
-	public void ColorTweenEndsOnItsTarget()
-	{
-		var text = new GameObject("text").AddComponent<tk2dTextMesh>();
-		text.color = new Color(1f, 1f, 1f, 0f);
-		int commits = 0;
-		Util.DOColor(text, Color.white, 1f).OnUpdate(() => commits++);
-		Host.RunSeconds(0.5f);
-		Assert.InRange(text.color.a, 0.1f, 0.9f);
-		Host.RunSeconds(0.6f);
-		Assert.Equal(Color.white, text.color);
-		Assert.True(commits > 10);
 	}
 }

@@ -19,8 +19,6 @@ public class ScreensTests : EngineFixture
 		Root.currentMove = 0;
 		Common.Wallet.itemChangedCallback = null;
 		Common.Wallet.Load();
-		UncleBill.paid = false;
-		UncleBill.purchases = new string[0];
 	}
 
 	// The boot scene, in the Player's order: Director's Escape check runs before Scene's.
@@ -72,8 +70,11 @@ public class ScreensTests : EngineFixture
 		Boot();
 		ScenePanel intro = Scene.activeScene;
 		Host.RunFrame();
-		Assert.Equal(0f, At(intro, "form/btn/playGame").GetComponent<tk2dTextMesh>().color.a, 1);
-		Host.RunSeconds(2f);
+		tk2dTextMesh play = At(intro, "form/btn/playGame").GetComponent<tk2dTextMesh>();
+		Assert.Equal(0f, play.color.a, 1);
+		Host.RunSeconds(1f);
+		Assert.InRange(play.color.a, 0.1f, 0.9f);
+		Host.RunSeconds(1f);
 		Assert.Equal(Color.white, At(intro, "form/title/title_prefix").GetComponent<tk2dTextMesh>().color);
 
 		foreach (var pair in new[] { "playGame:PackageScene", "setting:SettingScene", "about:AboutScene" }.Select(s => s.Split(':')))
@@ -273,7 +274,8 @@ public class ScreensTests : EngineFixture
 		Root.currentMove = level.touch * 2;
 		object result = "none";
 		ScenePanel popup = Scene.ShowPopup("ClearPopup", null, r => result = r);
-		Assert.Equal(Data.LevelHelper.GetCoinCount(level) + " coins earned !!", Text(popup, "form/ui/coinEarned"));
+		// The first level's depth is 1.
+		Assert.Equal("1 coins earned !!", Text(popup, "form/ui/coinEarned"));
 		Assert.Equal(new[] { 1f, 1f, 0.4f }, popup.GetComponentsInChildren<tk2dSprite>().Select(s => s.transform.localScale.x));
 		Click(popup, "form/ui/btnClose");
 		Assert.Null(result);

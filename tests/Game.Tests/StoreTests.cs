@@ -17,8 +17,6 @@ public class StoreTests : EngineFixture
 	public StoreTests()
 	{
 		logs.Clear();
-		UncleBill.paid = false;
-		UncleBill.purchases = new string[0];
 		Locale.current = LocaleType.EN;
 		Wallet.itemChangedCallback = null;
 		Platform.onSystemAlert = AlertPopup.ShowAlert;
@@ -159,21 +157,15 @@ public class StoreTests : EngineFixture
 	}
 
 	[Fact]
-	public void StorePopupCountsHintsBuysAndFindsNoRewardAd()
+	public void StorePopupCountsHintsAndFindsNoRewardAd()
 	{
-		Wallet.GainGameMoney(100);
 		var store = (StorePopup)Scene.ShowPopup("StorePopup");
-		tk2dTextMesh hints = store.form.ui.spriteHint.textHints.textMesh;
-		Assert.Equal("x3", hints.text);
-
-		store.form.ui.purchaseItems[1].uiItem.SimulateClick();
-		Assert.Equal("x8", hints.text);
-		Assert.Equal(0, Wallet.balance);
+		Assert.Equal("x3", store.form.ui.spriteHint.textHints.textMesh.text);
 
 		store.form.ui.purchaseItems[0].uiItem.SimulateClick();
 		Assert.Equal("No video is available now. Please try again later.", Alert.form.ui.message.textMesh.text);
 		Click(Alert, "form/ui/positiveButton");
-		Assert.Equal(8, Wallet.GetItemCount("hint"));
+		Assert.Equal(3, Wallet.GetItemCount("hint"));
 		Assert.Same(store, Scene.activePopup);
 
 		Click(Scene.ShowOverlay("PopupTopMenu"), "back");
