@@ -70,7 +70,7 @@ public class DataContainer<T>
 	/// </summary>
 	public static T Load(bool recursive, bool buildKey)
 	{
-		DataLinkResourceFileSystem.SetFileSystem(new JsonResourceFileSystem(Application.dataPath + @"/Data/text/"));
+		DataLinkResourceFileSystem.SetFileSystem(new JsonResourceFileSystem(Application.dataPath + @"/Data/Text/"));
 		return _Load(recursive, buildKey);
 	}
 

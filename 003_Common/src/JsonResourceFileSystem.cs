@@ -65,8 +65,7 @@ public class JsonResourceFileSystem : IDataLinkResourceFileSystem
 			return null;
 		}
 
-		// Decoded as ASCII, so any non-ASCII bytes do not survive.
-		string str = Encoding.ASCII.GetString(textAsset.bytes);
+		string str = textAsset.text;
 		Resources.UnloadAsset(textAsset);
 		return str;
 	}

@@ -102,7 +102,11 @@ public static class ObjectExtention {
     /// </summary>
     public static void SetFieldValue(this object self, string memberName, object value, BindingFlags bindingAttr) {
         FieldInfo fieldInfo = self.GetType().GetField(memberName, bindingAttr);
-        if (fieldInfo.FieldType == value.GetType()) {
+        if (null == fieldInfo) {
+            Debug.LogWarning("### Not defined fieldInfo : " + memberName);
+            return;
+        }
+        if (null == value || fieldInfo.FieldType == value.GetType()) {
             fieldInfo.SetValue(self, value);
         }
         else if (false == fieldInfo.FieldType.IsEnum) {
@@ -140,7 +144,11 @@ public static class ObjectExtention {
     /// </summary>
     public static void SetPropValue(this object self, string memberName, object value, BindingFlags bindingAttr) {
         PropertyInfo propertyInfo = self.GetType().GetProperty(memberName, bindingAttr);
-        if (propertyInfo.PropertyType == value.GetType()) {
+        if (null == propertyInfo) {
+            Debug.LogWarning("### Not defined propertyInfo : " + memberName);
+            return;
+        }
+        if (null == value || propertyInfo.PropertyType == value.GetType()) {
             propertyInfo.SetValue(self, value, null);
         }
         else if (false == propertyInfo.PropertyType.IsEnum) {

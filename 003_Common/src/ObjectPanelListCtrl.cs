@@ -417,11 +417,11 @@ public class ObjectPanelListCtrl : MonoBehaviour, IAutoConnecting
         {
             if (scrollableArea.uIScrollableArea.scrollAxes == tk2dUIScrollableArea.Axes.XAxis)
             {
-                contentLength = ((numElements - 1) / weight + 1) * prefabObjectPanel.bounds.x;
+                contentLength = ((numElements + weight - 1) / weight) * prefabObjectPanel.bounds.x;
             }
             else if (scrollableArea.uIScrollableArea.scrollAxes == tk2dUIScrollableArea.Axes.YAxis)
             {
-                contentLength = ((numElements - 1) / weight + 1) * prefabObjectPanel.bounds.y;
+                contentLength = ((numElements + weight - 1) / weight) * prefabObjectPanel.bounds.y;
             }
         }
 

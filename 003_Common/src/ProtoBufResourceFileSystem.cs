@@ -84,12 +84,13 @@ public class ProtoBufResourceFileSystem : IDataLinkResourceFileSystem
 	public void Write(string path, object value)
 	{
 		Debug.Log("Binary Filesystem write : " + path + "  " + value.GetType().ToString());
-		FileStream file = new FileStream(resourcePath + path + ".bin.bytes", FileMode.Create, FileAccess.Write, FileShare.Write);
-		RuntimeTypeModel model = TypeModel.Create();
-		// Zero defaults are written explicitly rather than omitted.
-		model.UseImplicitZeroDefaults = false;
-		model.Serialize(file, value);
-		file.Close();
+		using (FileStream file = new FileStream(resourcePath + path + ".bin.bytes", FileMode.Create, FileAccess.Write, FileShare.Write))
+		{
+			RuntimeTypeModel model = TypeModel.Create();
+			// Zero defaults are written explicitly rather than omitted.
+			model.UseImplicitZeroDefaults = false;
+			model.Serialize(file, value);
+		}
 	}
 
 	public void Write(string path, string content)

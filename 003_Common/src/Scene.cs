@@ -1000,7 +1000,7 @@ public class Scene : SingletonMonoBehaviour<Scene>
         if (!allowSceneActivation)
         {
             async.allowSceneActivation = true;
-            yield return new WaitForEndOfFrame();
+            yield return async;
         }
         Resources.UnloadUnusedAssets();
 

@@ -62,7 +62,7 @@ public static class StringExtention {
         return self.Remove(nPos, text.Length);
     }
     
-    public static void Format(this string self, string format, params object[] args) {
-        self = string.Format(format, args);
+    public static string Format(this string self, string format, params object[] args) {
+        return string.Format(format, args);
     }
 }

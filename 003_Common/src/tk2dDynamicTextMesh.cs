@@ -150,6 +150,9 @@ public class tk2dDynamicTextMesh : UnityBehaviour
 		}
 		MeshFilter meshFilter = GetComponent<MeshFilter>();
 
+		if (mesh != null) {
+			Destroy(mesh);
+		}
 		mesh = new Mesh();
 		mesh.hideFlags = HideFlags.DontSave;
 		meshFilter.mesh = mesh;
@@ -178,6 +181,9 @@ public class tk2dDynamicTextMesh : UnityBehaviour
 
 	void UpdateText()
 	{
+		if (dynamicFont == null) {
+			return;
+		}
 		tk2dDynamicFontManager.instance.UpdateText(dynamicFont, _text, maxChars, _anchor, _scale, _spacing, _lineSpacing, verts, uvs, triangles);
 		mesh.vertices = verts;
 		mesh.colors = colors;

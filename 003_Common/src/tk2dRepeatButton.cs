@@ -56,6 +56,7 @@ public class tk2dRepeatButton : MonoBehaviour
             uiItem.OnRelease -= ButtonRelease;
             uiItem.OnClick -= ButtonClick;
         }
+        CancelInvoke("ButtonClick");
     }
 
     public void ButtonDown()

@@ -22,7 +22,7 @@ public static class tk2dTool {
             parent = parent.parent;
         }
 
-        if (null == viewCamera) {
+        if (null == viewCamera && null != Camera.main) {
             viewCamera = Camera.main.GetComponent<tk2dCamera>();
         }
 

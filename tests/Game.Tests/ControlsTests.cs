@@ -125,9 +125,10 @@ public class ControlsTests : EngineFixture
 		BuildList(tk2dUIScrollableArea.Axes.YAxis);
 		list.SetData(new List<ObjectPanelListCtrl.Parameter> {
 			new ObjectPanelListCtrl.Parameter { datas = new[] { "a", null, "b", "c", "d" }, prefabObjectPanel = panelTemplate, weight = 2, leading = 10, margin = 20 },
+			new ObjectPanelListCtrl.Parameter { datas = new string[] { null }, prefabObjectPanel = panelTemplate, weight = 2 },
 			new ObjectPanelListCtrl.Parameter { datas = new[] { "e" }, prefabObjectPanel = panelTemplate, weight = 1, leading = 10, margin = 20 },
 		});
-		// 10 + 200 + 20, then 10 + 100 + 20; the null item takes no slot.
+		// 10 + 200 + 20, then 10 + 100 + 20; null items take no slot, and a group of none no row.
 		Assert.Equal(360, area.ContentLength);
 		Assert.Equal(new Vector3(50, -110, 0), Slot("d").transform.localPosition);
 		Assert.Equal(new Vector3(0, -240, 0), Slot("e").transform.localPosition);
@@ -246,6 +247,15 @@ public class ControlsTests : EngineFixture
 		var native = Anchor(new Rect(0, 0, 640, 960), new Vector3(100, 100, 0), true, true, true, true);
 		Assert.Equal(new Vector3(100, 100, 0), native.transform.position);
 		Assert.Equal(Vector3.one, native.transform.localScale);
+		// With no camera beside it and none tagged main, it takes any tk2dCamera in the scene.
+		foreach (var camera in UnityEngine.Object.FindObjectsOfType<tk2dCamera>())
+			camera.ScreenExtents = wide;
+		var go = new GameObject("lone");
+		go.transform.position = new Vector3(100, 100, 0);
+		go.SetActive(false);
+		go.AddComponent<tk2dUIAnchor>().snap.right = true;
+		go.SetActive(true);
+		Assert.Equal(new Vector3(180, 100, 0), go.transform.position);
 		Assert.Empty(errors);
 	}
 
@@ -296,6 +306,12 @@ public class ControlsTests : EngineFixture
 		item.SimulateClick();
 		Host.RunSeconds(1f);
 		Assert.Equal(3, receiver.repeats);
+		// Disabled while held, it stops repeating.
+		item.SimulatePress();
+		Host.RunSeconds(0.6f);
+		button.enabled = false;
+		Host.RunSeconds(1f);
+		Assert.Equal(4, receiver.repeats);
 		Assert.Empty(errors);
 	}
 
@@ -340,6 +356,7 @@ public class ControlsTests : EngineFixture
 		tk2dDynamicFontManager.instance.SetDeactive();
 		Host.RunFrame();
 		Assert.NotSame(mesh, filter.mesh);
+		Assert.True(mesh == null);
 		Assert.Equal(new Vector3(-16, -16, 0), filter.mesh.vertices[0]);
 
 		// Spacing comes between characters and line spacing between lines: lower-right text ends at (0, 0).

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Xml;
 using UnityEngine;
 using Xunit;
@@ -91,6 +92,8 @@ public class DataTests : IDisposable
             Assert.Equal(new[] { a.width, a.height, (byte)a.touch, (byte)a.depth }, new[] { b.width, b.height, (byte)b.touch, (byte)b.depth });
             Assert.Equal(a.blocks, b.blocks);
             Assert.Equal(root.packages[1].color, back.packages[1].color);
+            File.WriteAllText(Path.Combine(dataDir, "Data", "Resources", "accents.json"), "Café");
+            Assert.Equal("Café", new JsonResourceFileSystem().Read("accents"));
         }
         finally
         {
@@ -224,6 +227,12 @@ public class DataTests : IDisposable
         target.SetFieldValue("count", "7");
         target.SetPropValue("type", "KR");
         Assert.Equal((7, LocaleType.KR), ((int)target.GetFieldValue("count"), (LocaleType)target.GetPropValue("type")));
+        target.SetFieldValue("count", null);
+        target.SetPropValue("type", null);
+        target.SetFieldValue("nothing", 1);
+        target.SetPropValue("nothing", 1);
+        Assert.Equal((0, LocaleType.EN), (target.count, target.type));
+        Assert.Equal("a1", "".Format("a{0}", 1));
         Assert.True(target.HasField("attr"));
         Assert.False(target.HasProperty("nothing"));
 
@@ -236,5 +245,7 @@ public class DataTests : IDisposable
         long id = Common.UID.Int64;
         Assert.NotEqual(0, id);
         Assert.NotEqual(id, Common.UID.Int64);
+        // Every byte varies, not just the 16 hex digits' codes.
+        Assert.True(Enumerable.Range(0, 50).SelectMany(i => BitConverter.GetBytes(Common.UID.Int64)).Distinct().Count() > 16);
     }
 }

@@ -90,7 +90,7 @@ namespace Data.Link {
 		/// returns null.
 		/// </summary>
 		public virtual VALUE[] FindValues(KEY key) {
-			return Array.FindAll(datas, iter => key.Equals(GetID(iter)));
+			return Array.FindAll(datas ?? new VALUE[0], iter => key.Equals(GetID(iter)));
 		}
 	}
 }

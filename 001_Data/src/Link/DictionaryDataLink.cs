@@ -37,7 +37,7 @@ namespace Data.Link {
 				_dataDic = new Dictionary<KEY, VALUE>();
 				
 				FieldInfo keyFieldInfo = this.keyFieldInfo;
-				if (keyFieldInfo != null) {
+				if (keyFieldInfo != null && datas != null) {
 					foreach (VALUE data in datas) {
 						KEY key = (KEY)keyFieldInfo.GetValue(data);
 						
