@@ -20,16 +20,13 @@ public static class AnimationExtention
 			tick += delay;
 		}
 
-		var currentScale = transform.localScale;
+		var startScale = transform.localScale;
 		while( Time.realtimeSinceStartup - tick < duration )
 		{
-			Vector3 accScale;
 			// For example, 0.25 seconds into a 1 second run gives t=0.25, a quarter of the way to
 			// the target.
 			float t = (Time.realtimeSinceStartup - tick) / duration;
-			accScale = currentScale + (targetScale - currentScale) * t;
-
-			transform.localScale = accScale;
+			transform.localScale = startScale + (targetScale - startScale) * t;
 			yield return null;
 		}
 

@@ -1,23 +1,23 @@
 using System.Collections.Generic;
 public class CircularQuene<T> : List<T>
 {
-	private int count;
+	private int maxCount;
 	public CircularQuene(int maxCount)
 	{
-		count = maxCount;
+		this.maxCount = maxCount;
 	}
 
 	public new void Add(T variable)
 	{
 		base.Add(variable);
-		if (Count > count)
+		if (Count > maxCount)
 			RemoveAt(0);
 	}
 
 	public int MaxCount
 	{
-		get { return count; }
-		set { count = value; }
+		get { return maxCount; }
+		set { maxCount = value; }
 	}
 
 	public T Pop()

@@ -28,7 +28,7 @@ public class Director : SingletonMonoBehaviour<Director>
 		Scene.ChangeScene("IntroScene");
 
 		//SFX on/off
-		var audioSrc = ((Component)tk2dUIAudioManager.Instance).GetComponent<AudioSource>();
+		var audioSrc = tk2dUIAudioManager.Instance.GetComponent<AudioSource>();
 		// Switching off the tk2d UI audio source silences UI sound effects.
 		audioSrc.enabled = true == DataContainer<Data.Root>.Data.options.record.sfx;
 

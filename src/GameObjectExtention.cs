@@ -72,17 +72,16 @@ public static class GameObjectExtention
 
 	public static T GetComponentInChildrenAll<T> (this GameObject self) where T : Component
 	{
-		var port = self.GetComponent<T> ();
-		// The cast to Object uses Unity's overloaded null check, so destroyed components count as
-		// absent.
-		if (null != (Object)port) {
-			return port;
+		var component = self.GetComponent<T> ();
+		// Unity's overloaded null check counts destroyed components as absent.
+		if (null != component) {
+			return component;
 		}
 		// Depth-first in child order, walking transforms directly so inactive children are
 		// searched too.
 		for (int i = 0; i < self.transform.childCount; i++) {
 			var childComponent = self.transform.GetChild (i).gameObject.GetComponentInChildrenAll<T> ();
-			if (null != (Object)childComponent) {
+			if (null != childComponent) {
 				return childComponent;
 			}
 		}
@@ -92,9 +91,9 @@ public static class GameObjectExtention
 	public static T[] GetComponentsInChildrenAll<T> (this GameObject self) where T : Component
 	{
 		var result = new System.Collections.Generic.List<T> ();
-		var port = self.GetComponent<T> ();
-		if (null != (Object)port) {
-			result.Add (port);
+		var component = self.GetComponent<T> ();
+		if (null != component) {
+			result.Add (component);
 		}
 		for (int i = 0; i < self.transform.childCount; i++) {
 			var child = self.transform.GetChild (i).gameObject;

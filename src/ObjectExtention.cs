@@ -16,15 +16,15 @@ public static class ObjectExtention {
             return null;
         }
 
-        object oNewExamine = null;
+        object instance = null;
         try {
-            oNewExamine = constructorInfo.Invoke(null);
+            instance = constructorInfo.Invoke(null);
         } catch (TargetInvocationException tie) {
             Debug.LogError(tie.ToString());
             return null;
         }
 
-        return oNewExamine;
+        return instance;
     }
     
 

@@ -62,12 +62,12 @@ public class ObjectPanelWrapper : MonoBehaviour
 			return true;
 		}
 		Vector2 bounds = recycleObjectPanel.objectToRecycle.bounds;
-		Vector3 vector = scrollableArea.transform.position - base.transform.position;
-		if (vector.y < 0f - bounds.y * 1.5f)
+		Vector3 offset = scrollableArea.transform.position - transform.position;
+		if (offset.y < -bounds.y * 1.5f)
 		{
 			return false;
 		}
-		if (vector.y > scrollableArea.VisibleAreaLength + bounds.y * 1.5f)
+		if (offset.y > scrollableArea.VisibleAreaLength + bounds.y * 1.5f)
 		{
 			return false;
 		}

@@ -334,23 +334,22 @@ public class Scene : SingletonMonoBehaviour<Scene>
             return;
 
         // active scene & popup & overlay.
-        ScenePanel network = null;
-        network = activePopup;
-        for (; null != network; network = network.parent)
+        ScenePanel panel = activePopup;
+        for (; null != panel; panel = panel.parent)
         {
-            network.SendMessage(methodName, value, options);
+            panel.SendMessage(methodName, value, options);
         }
 
-        network = activeScene;
-        for (; null != network; network = network.parent)
+        panel = activeScene;
+        for (; null != panel; panel = panel.parent)
         {
-            network.SendMessage(methodName, value, options);
+            panel.SendMessage(methodName, value, options);
         }
 
-        network = activeOverlay;
-        for (; null != network; network = network.parent)
+        panel = activeOverlay;
+        for (; null != panel; panel = panel.parent)
         {
-            network.SendMessage(methodName, value, options);
+            panel.SendMessage(methodName, value, options);
         }
     }
 
@@ -579,25 +578,24 @@ public class Scene : SingletonMonoBehaviour<Scene>
 
         // The onClose callback of the popup being replaced moves to its replacement, so the
         // caller's callback still fires when the replacement closes.
-        var currentPoup = prev.callback;
-        prev = scene;
+        var onClose = prev.callback;
         // If the target is already open lower in the stack, only its data is rebound and no new
         // entry is pushed. The old popup has already been closed at this point.
         if (null != GetVisiblePopup(name))
         {
-            ISceneHandler iScene = prev as ISceneHandler;
+            ISceneHandler iScene = scene as ISceneHandler;
             if (null != iScene)
             {
                 iScene.DataBinding(param);
             }
 
-            return prev;
+            return scene;
         }
 
-        prev.callback = currentPoup;
-        _ShowPopupTask(prev, param);
+        scene.callback = onClose;
+        _ShowPopupTask(scene, param);
 
-        if (prev.overlayContainer)
+        if (scene.overlayContainer)
         {
             SendMessageAll("OnFocus", GetActivePanel(true));
         }
@@ -605,7 +603,7 @@ public class Scene : SingletonMonoBehaviour<Scene>
         ReBuildDebugPopupPanel();
 
         UpdateCameraActive(activePopup);
-        return prev;
+        return scene;
     }
 
     public static T ShowPopup<T>( object param = null, Action<object> onClose = null ) where T : ScenePanel
@@ -1026,7 +1024,7 @@ public class Scene : SingletonMonoBehaviour<Scene>
                 if (cache)
                 {
                     // This cache is never cleared in this class.
-                    _resourceCache[name] = (GameObject)go;
+                    _resourceCache[name] = go;
                 }
             }
         }

@@ -18,7 +18,7 @@ public class Sets<TKey, TValue> {
         datas.ForEach(
             pair => {
                 pair.Value.ForEach(
-                    values => { action(values); }
+                    value => { action(value); }
                     );
             }
             );

@@ -85,7 +85,7 @@ public class SettingScene : ScenePanel, ISceneHandler, IDataBinding, IAutoConnec
 		options.record.sfx = !options.record.sfx;
 		options.SaveContext();
 		
-		((Component)tk2dUIAudioManager.Instance).GetComponent<AudioSource>().enabled = options.record.sfx;
+		tk2dUIAudioManager.Instance.GetComponent<AudioSource>().enabled = options.record.sfx;
 		DataBinding(null);
 	}
 	private void OnClick_Restore(tk2dUIItem uiItem)

@@ -215,7 +215,7 @@ public class StorePopup : ScenePanel, ISceneHandler, IDataBinding, IAutoConnecti
 
     public void OnEnter()
     {
-        #region DoTweenKit Support
+        #region DOTween Support
         // Completes any running scale tween before resetting, so reopening quickly always starts
         // the animation from zero.
         DG.Tweening.DOTween.Complete(form.ui.gameObject.transform);
@@ -281,7 +281,7 @@ public class StorePopup : ScenePanel, ISceneHandler, IDataBinding, IAutoConnecti
             }
         }
 
-        string shopId = ((PurchaseShopItemWidget)purchaseShopItemWidget).shopId;
+        string shopId = purchaseShopItemWidget.shopId;
         Common.ShopItem shopItem = PlatformInfo.Instance.GetShopItemByID(shopId);
         // The "reward_ad" item is granted only after a rewarded video. Any other id, or a missing
         // shop item, goes straight to the purchase flow.
@@ -301,13 +301,13 @@ public class StorePopup : ScenePanel, ISceneHandler, IDataBinding, IAutoConnecti
                 // processing, so the grant matches what the ad paid out. This assumes rewards has
                 // at least one entry.
                 shopItem.rewards[0].count = (int)reward.Amount;
-                StoreService.ProcessBuyItem(((PurchaseShopItemWidget)purchaseShopItemWidget).shopId);
+                StoreService.ProcessBuyItem(purchaseShopItemWidget.shopId);
             });
 
             return;
         }
 
-        StoreService.ProcessBuyItem(((PurchaseShopItemWidget)purchaseShopItemWidget).shopId);
+        StoreService.ProcessBuyItem(purchaseShopItemWidget.shopId);
     }
     #endregion
 }

@@ -55,8 +55,8 @@ public class WaitIndicatorPopup : ScenePanel
 	#endregion
 	System.Collections.IEnumerator CoIndicatorRotate()
 	{
-		var ONE_TURN_TIME = 0.12f;
-		var wait = new WaitForSeconds(ONE_TURN_TIME);
+		var STEP_TIME = 0.12f;
+		var wait = new WaitForSeconds(STEP_TIME);
 		while(true)
 		{
 			// Turns 30° clockwise every 0.12 s, so a full turn takes 12 steps, about 1.44 s.
@@ -89,9 +89,8 @@ public class WaitIndicatorPopup : ScenePanel
 		}
 
 
-		// Casting to UnityEngine.Object uses Unity's null check, which also treats a destroyed
-		// popup as null.
-		if(null != (UnityEngine.Object)waitIndicatorPopup)
+		// Unity's null check also treats a destroyed popup as null.
+		if(null != waitIndicatorPopup)
 		{
 			Scene.ClosePopup(waitIndicatorPopup);
 		}

@@ -64,11 +64,11 @@ public class tk2dUIAnchor : MonoBehaviour {
         // 만일, 네이티브 화면비에 비해 현재 카메라 화면비가 높다면 그만큼 확대도 시켜준다.
         Vector3 resultScale = this.transform.localScale;
         if (snap.left && snap.right) {
-            resultScale.x *= viewCamera.ScreenExtents.xMax / (float)viewCamera.NativeScreenExtents.xMax * horizonRate;
+            resultScale.x *= viewCamera.ScreenExtents.xMax / viewCamera.NativeScreenExtents.xMax * horizonRate;
         }
 
         if (snap.top && snap.bottom) {
-            resultScale.y *= viewCamera.ScreenExtents.yMax / (float)viewCamera.NativeScreenExtents.yMax * verticalRate;
+            resultScale.y *= viewCamera.ScreenExtents.yMax / viewCamera.NativeScreenExtents.yMax * verticalRate;
         }
 
         if (snap.left && snap.right && snap.top && snap.bottom) {

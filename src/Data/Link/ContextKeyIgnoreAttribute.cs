@@ -24,9 +24,9 @@ namespace Data.Link {
 
 			ICustomAttributeProvider target = null;
 			if( finalType.IsEnum ) {
-				target = (object)finalType.GetField( Enum.GetName( finalType, value ) ) as ICustomAttributeProvider;
+				target = finalType.GetField( Enum.GetName( finalType, value ) );
 			}else{
-				target = (object)value as ICustomAttributeProvider;
+				target = value as ICustomAttributeProvider;
 			}
 			
 			if(target == null) {

@@ -20,7 +20,7 @@ namespace Data.Link {
 			// Key storage lives on the IDataLink implementation. Subclasses that do not implement
 			// it read an empty key and drop writes.
 			get {
-				IDataLink dataLink = (object)this as IDataLink;
+				IDataLink dataLink = this as IDataLink;
 				if( dataLink == null ) {
 					Debug.LogWarning("DataLink Context class is derived from IDataLink");
 					return string.Empty;
@@ -29,7 +29,7 @@ namespace Data.Link {
 				return dataLink.key;
 			}
 			set {
-				IDataLink dataLink = (object)this as IDataLink;
+				IDataLink dataLink = this as IDataLink;
 				if( dataLink == null ) {
 					return;
 				}
@@ -162,10 +162,9 @@ namespace Data.Link {
 		
 		public static object LoadDataLink(object value, string fieldName, bool recursive) {
 			
-			object v = LoadDataLink(value, value.GetType().GetField(fieldName,
-			                                                        BindingFlags.NonPublic|BindingFlags.Public|BindingFlags.Instance),
-			                        recursive);
-			return v;
+			return LoadDataLink(value, value.GetType().GetField(fieldName,
+			                                                    BindingFlags.NonPublic|BindingFlags.Public|BindingFlags.Instance),
+			                    recursive);
 		}
 		
 		public static object LoadDataLink(string linkName, Type type) {
